@@ -34,7 +34,7 @@ public class StageControllerMedieval01 : StageController {
         ObjectiveManager.initTask(4, false);
         //states
 
-        states.AddRange(
+        states.AddRange(new[] {
             new StageState(
                 StageFader.GetTotalTime,
                 () => { },
@@ -229,7 +229,7 @@ public class StageControllerMedieval01 : StageController {
             new StageState(1, () => {
 
             }, () => { }, () => false)
-        );
+        });
     }
 
     protected override void Update() {

@@ -31,15 +31,15 @@ public class StageState
     public StageState(StartState startState = null, UpdateState updateState = null, ShouldMoveOn shouldMoveOn = null)
         : this(doNotCount, startState, updateState, shouldMoveOn) { }
 
-    public StageState(float timer, StartState startState = null, UpdateState updateState = null, ShouldMoveOn shouldMoveOn = null)
+    public StageState(float fade = doNotCount, StartState startState = null, UpdateState onFade = null, ShouldMoveOn shouldMoveOn = null)
     {
-        this.timer = timer;
+        this.timer = fade;
 
         if (startState == null) startState = () => { };
         this.startState = startState;
 
-        if (updateState == null) updateState = () => { };
-        this.updateState = updateState;
+        if (onFade == null) onFade = () => { };
+        this.updateState = onFade;
 
         // Without a condition and without a timer, a step lasts until it is skipped from outside.
         if (shouldMoveOn == null) shouldMoveOn = () => { return false; };

@@ -1,0 +1,6 @@
+/// <summary>
+/// A townsfolk body, walked by its MindFolk or by the stage script through Utils.move.
+/// </summary>
+public class BodyFolk : Body
+{
+}

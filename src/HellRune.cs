@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// A rune in hell. A hero at it holding up activates it: the stage plays its portal sequence at
+/// the rune, and the rune is used up (the component goes, its object stays for the camera).
+/// </summary>
+public class HellRune : MonoBehaviour
+{
+    /// <summary>
+    /// How near a hero must stand, in x and in y, to activate it.
+    /// </summary>
+    public float reach = 1f;
+
+    void Update()
+    {
+        if (Rune.IsPressingUpAt(MindPlayer.player1, transform, reach) ||
+            Rune.IsPressingUpAt(MindPlayer.player2, transform, reach))
+        {
+            ((StageControllerRenaissance06)StageController.sc).ActivatePortal(transform);
+            Destroy(this);
+        }
+    }
+}

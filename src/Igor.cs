@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// The vampire's servant: a hide spot where the vampire hides behind him.
+/// </summary>
+public class Igor : MonoBehaviour, IHideSpot
+{
+    public void hide(BodyHero hero)
+    {
+        Vector3 position = hero.transform.position;
+        position.x = transform.position.x;
+        hero.transform.position = position;
+    }
+
+    public Transform getTransform()
+    {
+        return transform;
+    }
+}

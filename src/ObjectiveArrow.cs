@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// An arrow at a hero that turns to point at its target and is hidden without one. The main
+/// arrows (one a hero) show the stage's objective.
+/// </summary>
+public class ObjectiveArrow : MonoBehaviour
+{
+    public static ObjectiveArrow mainArrow1, mainArrow2;
+
+    /// <summary>
+    /// Points both main arrows at the target; null hides them.
+    /// </summary>
+    public static Transform BothArrows
+    {
+        set
+        {
+            if (mainArrow1) mainArrow1.target = value;
+            if (mainArrow2) mainArrow2.target = value;
+        }
+    }
+
+    public Transform target;
+
+    /// <summary>
+    /// Set on the hero's objective arrow. Start makes it the main arrow of that hero's player.
+    /// </summary>
+    [SerializeField] private bool isMain;
+
+    private Renderer[] renderers;
+
+    void Start()
+    {
+        renderers = GetComponentsInChildren<Renderer>(true);
+
+        // Start runs after StageController has given the spawned hero its playerID.
+        if (isMain)
+        {
+            MindPlayer player = transform.root.GetComponentInChildren<MindPlayer>(true);
+            if (player.playerID == 0)
+                mainArrow1 = this;
+            else
+                mainArrow2 = this;
+        }
+    }
+
+    void LateUpdate()
+    {
+        bool show = target;
+        foreach (Renderer r in renderers)
+        {
+            r.enabled = show;
+        }
+
+        if (show)
+        {
+            Vector3 d = target.position - transform.position;
+            transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg);
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+
+/// <summary>
+/// Flies at the velocity given by init and hits the first body of the other side: a hero's
+/// projectile hits enemies, any other hits heroes. Then, or at the end of its distance or life, it
+/// goes back to its pool or is destroyed.
+/// </summary>
+[RequireComponent(typeof(Rigidbody2D))]
+public class Projectile : MonoBehaviour
+{
+    public float lifeTime = 5;
+
+    Body owner;
+    bool fromHero;
+    float dmg;
+    Vector2 knockback;
+    bool flying;
+    float timeLeft;
+    Vector3 start;
+    float maxDistance;
+    Rigidbody2D rb;
+
+    void Awake()
+    {
+        rb = GetComponent<Rigidbody2D>();
+    }
+
+    public void init(Body owner, Vector2 velocity, float dmg, Vector2 knockback)
+    {
+        this.owner = owner;
+        this.dmg = dmg;
+        this.knockback = knockback;
+        fromHero = owner is BodyHero;
+        gameObject.layer = fromHero ? Layers.PlayerProjectiles : Layers.EnemyProjectiles;
+        rb.velocity = velocity;
+        start = transform.position;
+        maxDistance = 0;
+        timeLeft = lifeTime;
+        flying = true;
+        // A pooled projectile stays in its pool; the others are held by the collector.
+        if (!GetComponentInParent<Pooler>()) transform.SetParent(Collector.projectiles, true);
+    }
+
+    /// <summary>
+    /// It goes once it is this far from where it was shot.
+    /// </summary>
+    public void DestroyAfterDistance(float distance)
+    {
+        maxDistance = distance;
+    }
+
+    void Update()
+    {
+        if (!flying) return;
+        if (Utils.Countdown(ref timeLeft) || (maxDistance > 0 && Vector2.Distance(start, transform.position) >= maxDistance))
+        {
+            end();
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (!flying) return;
+
+        int layer = other.gameObject.layer;
+        if (fromHero ? layer != Layers.Enemy && layer != Layers.JumpDown : layer != Layers.Player) return;
+
+        Body body = other.GetComponentInParent<Body>();
+        if (!body || !body.IsAlive) return;
+
+        bool died;
+        body.takeDMG(dmg, knockback, transform.position, out died, owner);
+        end();
+    }
+
+    void end()
+    {
+        flying = false;
+        rb.velocity = Vector2.zero;
+        if (GetComponentInParent<Pooler>()) gameObject.SetActive(false);
+        else Destroy(gameObject);
+    }
+}

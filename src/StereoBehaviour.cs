@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the scene objects that keep a separate state for each of the two players.
+/// </summary>
+public class StereoBehaviour : MonoBehaviour
+{
+}

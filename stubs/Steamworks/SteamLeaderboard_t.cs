@@ -1,0 +1,13 @@
+// Stand-in for Steamworks' SteamLeaderboard_t: the handle of a leaderboard (0 is none).
+namespace Steamworks
+{
+    public struct SteamLeaderboard_t
+    {
+        public ulong m_SteamLeaderboard;
+
+        public SteamLeaderboard_t(ulong value)
+        {
+            m_SteamLeaderboard = value;
+        }
+    }
+}
