@@ -117,8 +117,8 @@ public class Body : MonoBehaviour, IHittable
     }
 
     /// <summary>
-    /// HP falls by dmg and the force pushes the body, unless the damage is soft (debuffs, circles).
-    /// The mind hears of the hit. At zero HP the body dies and the dealer is told of the kill.
+    /// HP falls by dmg and the force pushes the body. The mind hears of the hit. At zero HP the body
+    /// dies and the dealer is told of the kill.
     /// </summary>
     public virtual void takeDMG(float dmg, Vector2 force, Vector2 hitPoint, out bool died, Body damageDealer, bool softDamage = false)
     {
@@ -126,7 +126,7 @@ public class Body : MonoBehaviour, IHittable
         if (!IsAlive) return;
 
         HP -= dmg;
-        if (!softDamage && rigidbody) rigidbody.AddForce(force, ForceMode2D.Impulse);
+        if (rigidbody) rigidbody.AddForce(force, ForceMode2D.Impulse);
         if (mind) mind.gotHit(dmg, force, hitPoint, damageDealer);
 
         if (HP.isEmpty)

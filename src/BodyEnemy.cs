@@ -25,4 +25,18 @@ public class BodyEnemy : Body
         StageInfo.killedEnemy(enemy);
         if (isObjective) StageController.ShouldMoveOn = true;
     }
+
+    /// <summary>
+    /// A lich held inside (the poisoner's) rises where its holder dies instead of going with it.
+    /// </summary>
+    public override void die()
+    {
+        foreach (BodyLich lich in GetComponentsInChildren<BodyLich>(true))
+        {
+            if (lich == this) continue;
+            lich.transform.SetParent(null, true);
+            lich.gameObject.SetActive(true);
+        }
+        base.die();
+    }
 }

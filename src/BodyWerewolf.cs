@@ -559,7 +559,7 @@ public class BodyWerewolf : BodyHero {
         // a speed of ×1.5.
         if (Talents.getTalentLevel(Talents.Names.BattleFrenzy, this) > 1) {
             float a = 1;
-            float b = Talents.getTalentStats(Talents.Names.BattleFrenzy, this).bonus/100;
+            float b = Talents.getTalentStats(Talents.Names.BattleFrenzy, this).bonus/100f;
             float c = b/100;
             a += c*Mathf.Min(100, RP.Amount);
             speed *= a;

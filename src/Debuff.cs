@@ -13,7 +13,8 @@ public class Debuff : MonoBehaviour
     protected float dps;
     protected float interval;
     protected float timeLeft;
-    float tickTimer;
+    float duration;
+    int ticks;
 
     /// <summary>
     /// Starts the target's running debuff of this kind again, or puts a copy of the prefab under
@@ -39,24 +40,27 @@ public class Debuff : MonoBehaviour
         damageDealer = dealer;
         if (restart || !isActive)
         {
-            timeLeft = duration;
-            tickTimer = interval;
+            timeLeft = this.duration = duration;
+            ticks = 0;
         }
         isActive = true;
     }
 
     protected virtual void Update()
     {
-        // An interval of 0 means the debuff has no ticks of its own.
-        if (isActive && interval > 0 && Utils.Countdown(ref tickTimer))
+        // Ticks are counted from the time gone, so the frames' rounding cannot lose the last: 3 s at
+        // 1 s intervals gives 3 ticks, the last as the time runs out. An interval of 0 means the
+        // debuff has no ticks of its own.
+        bool over = Utils.Countdown(ref timeLeft);
+        if (isActive && interval > 0 && ticks < (int)((duration - timeLeft) / interval + 0.001f))
         {
+            ticks++;
             bool died;
             ownerBody.takeDMG(dps * interval, Vector2.zero, ownerBody.transform.position, out died, damageDealer, true);
-            tickTimer = interval;
         }
 
         // Switched off from outside (a detonated leech) or run out: it ends this frame.
-        if (!isActive || Utils.Countdown(ref timeLeft))
+        if (!isActive || over)
         {
             End();
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A rune in hell. A hero at it holding up activates it: the stage plays its portal sequence at
+/// A rune in hell. A hero at it pressing up activates it: the stage plays its portal sequence at
 /// the rune, and the rune is used up (the component goes, its object stays for the camera).
 /// </summary>
 public class HellRune : MonoBehaviour
@@ -11,10 +11,11 @@ public class HellRune : MonoBehaviour
     /// </summary>
     public float reach = 1f;
 
+    private readonly bool[] upHeld = new bool[2];
+
     void Update()
     {
-        if (Rune.IsPressingUpAt(MindPlayer.player1, transform, reach) ||
-            Rune.IsPressingUpAt(MindPlayer.player2, transform, reach))
+        if (Rune.PressedUpAt(transform, reach, upHeld))
         {
             ((StageControllerRenaissance06)StageController.sc).ActivatePortal(transform);
             Destroy(this);

@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The stage's tasks on the HUD. Each task line keeps its label and shows "[x] " or "[ ] " before
-/// it; a task line stays as the scene set it until a stage shows it.
+/// The stage's tasks on the HUD. A task line keeps the label the scene gave it and shows "[x] " or
+/// "[ ] " before it once its state is set; it stays as the scene set it until a stage shows it.
 /// </summary>
 public class ObjectiveManager : MonoBehaviour
 {
@@ -14,16 +15,11 @@ public class ObjectiveManager : MonoBehaviour
     /// </summary>
     public Text[] tasks;
 
-    private string[] labels;
+    private readonly Dictionary<Text, string> labels = new Dictionary<Text, string>();
 
     void Awake()
     {
         om = this;
-        labels = new string[tasks.Length];
-        for (int i = 0; i < tasks.Length; i++)
-        {
-            labels[i] = tasks[i].text;
-        }
     }
 
     /// <summary>
@@ -38,7 +34,9 @@ public class ObjectiveManager : MonoBehaviour
     public static void completeTask(int index, bool done = true)
     {
         if (!om) return;
-        om.tasks[index].text = (done ? "[x] " : "[ ] ") + om.labels[index];
+        Text task = om.tasks[index];
+        if (!om.labels.ContainsKey(task)) om.labels[task] = task.text;
+        task.text = (done ? "[x] " : "[ ] ") + om.labels[task];
     }
 
     public static void SetTaskVisible(int index)

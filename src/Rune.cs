@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A portal rune. A hero at it holding up is carried by its Teleporter to the other rune of the
+/// A portal rune. A hero at it pressing up is carried by its Teleporter to the other rune of the
 /// same SpawnerID; the hero is recorded and ShouldMoveOn is raised.
 /// </summary>
 public class Rune : MonoBehaviour
@@ -13,28 +13,40 @@ public class Rune : MonoBehaviour
     /// </summary>
     public float reach = 1f;
 
+    private readonly bool[] upHeld = new bool[2];
+
     void Update()
     {
-        foreach (MindPlayer player in new[] { MindPlayer.player1, MindPlayer.player2 })
+        MindPlayer player = PressedUpAt(transform, reach, upHeld);
+        if (!player) return;
+
+        SpawnerID spawner = System.Array.Find(FindObjectsOfType<SpawnerID>(), s => s.enterPortal == this || s.returnPortal == this);
+        Rune other = spawner.enterPortal == this ? spawner.returnPortal : spawner.enterPortal;
+        if (player.bodyHero.Teleporter.Teleport(other.transform.position))
         {
-            if (IsPressingUpAt(player, transform, reach) && player.bodyHero.Teleporter.CanTeleport)
-            {
-                SpawnerID spawner = System.Array.Find(FindObjectsOfType<SpawnerID>(), s => s.enterPortal == this || s.returnPortal == this);
-                Rune other = spawner.enterPortal == this ? spawner.returnPortal : spawner.enterPortal;
-                player.bodyHero.Teleporter.Teleport(other.transform.position);
-                LastPlayerUsingPortal = player;
-                StageController.ShouldMoveOn = true;
-            }
+            LastPlayerUsingPortal = player;
+            StageController.ShouldMoveOn = true;
         }
     }
 
     /// <summary>
-    /// True while the player's hero stands within reach of the point and holds up.
+    /// The first hero within reach of the point whose up press starts now, or null. upHeld keeps
+    /// each player's up from the last call, so up held on arrival does not count again.
     /// </summary>
-    public static bool IsPressingUpAt(MindPlayer player, Transform point, float reach)
+    public static MindPlayer PressedUpAt(Transform point, float reach, bool[] upHeld)
     {
-        if (!player || player.Input.y <= 0.5f) return false;
-        Vector3 d = player.body.transform.position - point.position;
-        return Mathf.Abs(d.x) <= reach && Mathf.Abs(d.y) <= reach;
+        MindPlayer pressed = null;
+        MindPlayer[] players = { MindPlayer.player1, MindPlayer.player2 };
+        for (int i = 0; i < players.Length; i++)
+        {
+            bool up = players[i] && players[i].Input.y > 0.5f;
+            if (up && !upHeld[i] && !pressed)
+            {
+                Vector3 d = players[i].body.transform.position - point.position;
+                if (Mathf.Abs(d.x) <= reach && Mathf.Abs(d.y) <= reach) pressed = players[i];
+            }
+            upHeld[i] = up;
+        }
+        return pressed;
     }
 }

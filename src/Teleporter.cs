@@ -1,23 +1,24 @@
 using UnityEngine;
 
 /// <summary>
-/// Carries its hero's body to a rune's destination after a short travel time. After arriving it
-/// waits a moment before it can start again, so a hero still holding up does not go straight back.
+/// Carries its hero's body to a rune's destination after a short travel time.
 /// </summary>
 public class Teleporter : MonoBehaviour
 {
     public float travelTime = 0.5f;
-    public float cooldown = 1f;
 
     private Vector3 destination;
-    private float readyTime;
 
-    public bool CanTeleport { get { return !IsInvoking("Arrive") && Time.time >= readyTime; } }
-
-    public void Teleport(Vector3 destination)
+    /// <summary>
+    /// Starts a teleport; false while one is under way.
+    /// </summary>
+    public bool Teleport(Vector3 destination)
     {
+        if (IsInvoking("Arrive")) return false;
+
         this.destination = destination;
         Invoke("Arrive", travelTime);
+        return true;
     }
 
     /// <summary>
@@ -32,6 +33,5 @@ public class Teleporter : MonoBehaviour
     {
         Body body = GetComponentInParent<Body>();
         StageController.SetPosition(body, destination, body.isFacingRight);
-        readyTime = Time.time + cooldown;
     }
 }

@@ -96,6 +96,7 @@ namespace UnityEngine
             Time.ResetState();
             Physics2D.ResetState();
             Rewired.ReInput.ResetState();
+            Steamworks.SteamUserStats.ResetState();
             PlayerPrefs.DeleteAll();
             LayerMask.ResetState();
             SceneManager.activeName = "";

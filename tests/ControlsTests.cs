@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static Prefabs;
+
+public class ControlsTests : EngineTest
+{
+    static readonly PointerEventData pointer = new PointerEventData();
+
+    public ControlsTests() { MenuManager.initialized = false; }
+
+    static PointerEventData At(float x, float y) => new PointerEventData { position = new Vector2(x, y) };
+
+    /// <summary>The on-screen controls: six buttons and a 100 x 100 joystick at the origin.</summary>
+    static TouchInput Touch()
+    {
+        TouchInput touch = new GameObject("Touch").AddComponent<TouchInput>();
+        foreach (FieldInfo f in typeof(TouchInput).GetFields().Where(f => f.FieldType == typeof(TouchButton)))
+            f.SetValue(touch, new GameObject(f.Name).AddComponent<TouchButton>());
+        GameObject pad = new GameObject("Joystick", typeof(Image));
+        ((RectTransform)pad.transform).sizeDelta = new Vector2(100, 100);
+        Child(pad, "Knob").AddComponent<Image>();
+        touch.joystick = pad.AddComponent<TouchJoystick>();
+        return touch;
+    }
+
+    static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void TouchControlsReachRewiredPlayer0()
+    {
+        TouchInput touch = Touch();
+        Player player = ReInput.players.GetPlayer(0);
+        string[] actions = { "Jump", "Attack", "Special", "Next", "Prev", "Item" };
+        TouchButton[] buttons = { touch.jump, touch.atack, touch.special, touch.next, touch.prev, touch.item };
+        ReInput.isReady = false;
+        buttons[0].OnPointerDown(pointer);
+        EngineLoop.RunFrame(1 / 60f);
+        Assert.False(player.GetButton("Jump"));
+        ReInput.isReady = true;
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].OnPointerDown(pointer);
+            EngineLoop.RunFrame(1 / 60f);
+            Assert.Equal(new[] { actions[i] }, actions.Where(player.GetButton));
+            buttons[i].OnPointerUp(pointer);
+            Assert.False(buttons[i].isPressed);
+        }
+        touch.joystick.OnPointerDown(At(75, 25));
+        touch.joystick.OnDrag(At(75, 25));
+        EngineLoop.RunFrame(1 / 60f);
+        Assert.True(player.GetAxis("Horizontal") == 0.5f && player.GetAxis("Vertical") == -0.5f && !player.GetButton("Item"));
+        touch.joystick.OnPointerUp(At(75, 25));
+        EngineLoop.RunFrame(1 / 60f);
+        Assert.True(player.GetAxis("Horizontal") == 0 && player.GetAxis("Vertical") == 0);
+    }
+
+    [Fact]
+    public void JoystickClampsToUnitCircleAndMovesItsKnob()
+    {
+        TouchJoystick pad = Touch().joystick;
+        RectTransform knob = (RectTransform)pad.transform.GetChild(0);
+        pad.OnDrag(At(100, 100));
+        Assert.Equal(0.7071f, pad.GetHorizontal(), 3);
+        Assert.Equal(0.7071f, pad.GetVertical(), 3);
+        Assert.Equal(35.36f, knob.anchoredPosition.x, 2);
+        pad.OnDrag(At(50, 300));
+        Assert.True(pad.GetHorizontal() == 0 && pad.GetVertical() == 1 && knob.anchoredPosition == new Vector2(0, 50));
+        pad.OnPointerUp(At(50, 300));
+        Assert.True(pad.GetVertical() == 0 && knob.anchoredPosition == Vector2.zero);
+    }
+
+    [Fact]
+    public void MenuReadsTheRewiredPlayerOfControlsPlayer1()
+    {
+        new GameObject("Menu").AddComponent<MenuManager>();
+        EngineLoop.RunFrame(1 / 60f);
+        Controls.Player1 = Controls.Players.pad1;
+        ReInput.controllers.GetCustomController(0).SetButtonValue("Select", true);
+        EngineLoop.RunFrame(1 / 60f);
+        Assert.NotEqual("Medieval01", SceneManager.GetActiveScene().name);
+        ReInput.controllers.GetCustomController(2).SetButtonValue("Select", true);
+        EngineLoop.RunFrame(1 / 60f);
+        Assert.Equal("Medieval01", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ControlsStoreOnlyIds0To3AndTheEnumWraps()
+    {
+        Assert.True(Controls.player1 == 0 && Controls.player2 == 1);
+        Controls.player1 = 3;
+        Assert.Equal(3, PlayerPrefs.GetInt("PlayerControls1"));
+        string log = Logged(() => { Controls.player1 = 4; Controls.player2 = -1; });
+        Assert.True(log.Contains("Bad player ID: 4") && log.Contains("Bad player ID: -1"));
+        Assert.True(Controls.player1 == 3 && Controls.player2 == 1);
+
+        MenuManager.initialized = true;
+        Controls.Player2 = Controls.Players.pad2 + 1;
+        Assert.True(Controls.Player2 == Controls.Players.keyboard1 && !MenuManager.initialized);
+        MenuManager.initialized = true;
+        Logged(() => Controls.Player1 = (Controls.Players)(-1));
+        Assert.True(Controls.Player1 == Controls.Players.pad2 && !MenuManager.initialized);
+    }
+
+    [Fact]
+    public void PoolClampsFillsOnFirstReadAndOperatorsChangeIt()
+    {
+        Pool hp = new Pool(100, 10);
+        Assert.Same(hp, hp - 30);
+        Assert.Equal(70, hp.Amount);
+        hp *= 2;
+        Assert.Equal(100, hp.Amount);
+        hp /= 20;
+        Assert.Equal(10, hp.Amount);
+        Assert.True(hp == 10 && hp != 9 && hp < 11 && hp <= 10 && hp > 9 && hp >= 10);
+        Assert.Equal(10, (int)(hp + 0.9f));
+        Assert.True((bool)hp && !(bool)(Pool)null);
+
+        Pool fromInspector = new Pool { max = 40 };
+        fromInspector -= 15;
+        Assert.Equal(25, (float)fromInspector);
+    }
+
+    [Fact]
+    public void PoolRegensPerSecondForcedEvenWhenDisabled()
+    {
+        EngineLoop.RunFrame(0.5f);
+        Pool rp = new Pool(100, 0, 10);
+        rp.makeZero();
+        rp.update();
+        Assert.Equal(5, rp.Amount);
+        rp.isEnable = false;
+        rp.update();
+        Assert.Equal(5, rp.Amount);
+        rp.update(true);
+        Assert.Equal(10, rp.Amount);
+    }
+
+    [Fact]
+    public void PoolMakeMinMaxZeroAndItsState()
+    {
+        Pool hp = new Pool(200, 20);
+        hp.makeMin();
+        Assert.Equal(200, hp.Amount);
+        hp.makeMin();
+        Assert.True(hp.Amount == 20 && hp.Percent == 0 && !hp.isEmpty && !hp.isFull);
+        hp += 90;
+        Assert.Equal(0.5f, hp.Percent, 4);
+        hp.makeMax();
+        Assert.True(hp.isFull && hp.Percent == 1);
+        hp.makeZero();
+        hp.makeMin();
+        Assert.True(hp.Amount == 0 && hp.min == 0 && hp.isEmpty);
+
+        Pool fresh = new Pool(30);
+        fresh.makeZero();
+        Assert.Equal(0, fresh.Amount);
+    }
+
+    [Fact]
+    public void MultiKeyDictionaryAddsTheInnerTableOnRead()
+    {
+        var table = new MultiKeyDictionary<string, int, float>();
+        Assert.False(table.ContainsKey("a", 1));
+        Assert.Empty(table);
+        table["a"][1] = 2f;
+        Assert.True(table.ContainsKey("a", 1) && !table.ContainsKey("a", 2) && table["a"][1] == 2f);
+        Assert.True(table["b"].Count == 0 && table.Count == 2);
+        Assert.Throws<KeyNotFoundException>(() => ((Dictionary<string, Dictionary<int, float>>)table)["c"]);
+    }
+
+    [Fact]
+    public void TestIXIMenuEntriesNameItsMethods()
+    {
+        testIXI ixi = new GameObject("IXI").AddComponent<testIXI>();
+        MethodInfo Method(string name) => typeof(testIXI).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
+        ContextMenuItemAttribute[] items = typeof(testIXI).GetField("playerBiography").GetCustomAttributes<ContextMenuItemAttribute>().ToArray();
+        Assert.Equal(2, items.Length);
+        foreach (ContextMenuItemAttribute item in items)
+        {
+            ixi.playerBiography = "Born at night";
+            Method(item.function).Invoke(ixi, null);
+            Assert.True(item.function == "ResetBiography" ? ixi.playerBiography == "" : ixi.playerBiography.Length > 0 && ixi.playerBiography != "Born at night");
+        }
+        Assert.Equal("Do Something", Method("DoSomething").GetCustomAttribute<ContextMenu>().menuItem);
+        Assert.Contains("Perform operation", Logged(() => Method("DoSomething").Invoke(ixi, null)));
+    }
+}
