@@ -1,6 +1,5 @@
 /// <summary>
-/// The direction an attack or special is made in. The double ones come from a direction tapped
-/// twice quickly.
+/// The direction of an attack; the double ones come from a direction tapped twice.
 /// </summary>
 public enum AttackDirection
 {

@@ -8,16 +8,13 @@ public class AttackStat
 {
     public float dmg;
     /// <summary>
-    /// Knockback for a hero facing right; x is mirrored when it faces left.
+    /// For a hero facing right.
     /// </summary>
     public Vector2 knockback;
     /// <summary>
     /// Also push or shoot the other way.
     /// </summary>
     public bool mirrorKnockback;
-    /// <summary>
-    /// RP a special costs.
-    /// </summary>
     public float cost;
     public AudioClip sound;
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// The kind of attack a hero makes. auto becomes single with a direction and aoe without one.
+/// The kind of attack a hero makes.
 /// </summary>
 public enum AttackState
 {

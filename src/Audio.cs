@@ -5,9 +5,6 @@ using UnityEngine;
 /// </summary>
 public static class Audio
 {
-    /// <summary>
-    /// A looping sound whose volume can be changed while it plays.
-    /// </summary>
     public class Speaker : MonoBehaviour
     {
         public AudioSource source;
@@ -21,9 +18,6 @@ public static class Audio
 
     static AudioSource music;
 
-    /// <summary>
-    /// Plays the clip once where the transform is; the sound object goes when the clip ends.
-    /// </summary>
     public static void Play(this AudioClip clip, Transform transform)
     {
         if (!clip) return;
@@ -40,7 +34,7 @@ public static class Audio
     /// </summary>
     public static Speaker PlayLoop(AudioClip clip, Transform transform, float volume = 1f)
     {
-        GameObject sound = new GameObject("Loop " + (clip ? clip.name : string.Empty));
+        GameObject sound = new GameObject("Loop");
         sound.transform.SetParent(transform, false);
         Speaker speaker = sound.AddComponent<Speaker>();
         speaker.source = sound.AddComponent<AudioSource>();
@@ -52,15 +46,14 @@ public static class Audio
     }
 
     /// <summary>
-    /// Switches the music to the clip. The music source outlives scene loads.
+    /// The music source outlives scene loads.
     /// </summary>
     public static void PlayMusic(AudioClip clip, bool loop)
     {
         if (!music)
         {
-            GameObject musicObject = new GameObject("Music");
-            Object.DontDestroyOnLoad(musicObject);
-            music = musicObject.AddComponent<AudioSource>();
+            music = new GameObject("Music").AddComponent<AudioSource>();
+            Object.DontDestroyOnLoad(music.gameObject);
         }
         music.clip = clip;
         music.loop = loop;

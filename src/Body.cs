@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A living thing of the stage: heroes, enemies, folk. It holds its Mind on a child, its HP and its
-/// physics, takes damage and dies. The sign of localScale.x is its facing: positive is right.
+/// A living thing of the stage. The sign of localScale.x is its facing: positive is right.
 /// </summary>
 public class Body : MonoBehaviour, IHittable
 {
@@ -15,10 +14,6 @@ public class Body : MonoBehaviour, IHittable
     public Transform bloodPoint;
     public Pool HP = new Pool();
 
-    /// <summary>
-    /// Speeds the animation events give: move1 dashes forward, jumpGround and jumpAir jump,
-    /// fallAir dives down.
-    /// </summary>
     [Header("Animation moves")]
     public float dashSpeed = 12f;
     public float jumpSpeed = 10f;
@@ -27,15 +22,12 @@ public class Body : MonoBehaviour, IHittable
     public bool IsAlive { get; protected set; } = true;
 
     /// <summary>
-    /// Above y = -10, the height where StageController.CamerasFocus splits the stage.
+    /// Above y = -10, where StageController.CamerasFocus splits the stage.
     /// </summary>
     public bool IsOnSurface { get { return transform.position.y > -10f; } }
 
     public bool isFacingRight { get { return transform.localScale.x > 0; } }
 
-    /// <summary>
-    /// Parts not set in the editor are taken from this object and its children.
-    /// </summary>
     protected virtual void Awake()
     {
         if (!mind) mind = GetComponentInChildren<Mind>();
@@ -48,25 +40,16 @@ public class Body : MonoBehaviour, IHittable
         }
     }
 
-    /// <summary>
-    /// Hook for bodies that set up after every Awake.
-    /// </summary>
     protected virtual void Start()
     {
     }
 
-    /// <summary>
-    /// HP regenerates while the pool is enabled.
-    /// </summary>
     protected virtual void Update()
     {
         HP.update();
     }
 
     #region movement
-    /// <summary>
-    /// Faces right or left. Bodies that cannot turn now (CanFlip) keep their facing.
-    /// </summary>
     public void flip(bool right)
     {
         if (!CanFlip()) return;
@@ -75,9 +58,6 @@ public class Body : MonoBehaviour, IHittable
         transform.localScale = scale;
     }
 
-    /// <summary>
-    /// Turns around.
-    /// </summary>
     public void flip()
     {
         flip(!isFacingRight);
@@ -89,8 +69,7 @@ public class Body : MonoBehaviour, IHittable
     }
 
     /// <summary>
-    /// Walks at a signed horizontal speed, positive is right, facing the way it walks. The
-    /// vertical speed is kept.
+    /// Positive is right; it faces the way it walks and keeps its vertical speed.
     /// </summary>
     public virtual void move(float speed)
     {
@@ -117,8 +96,7 @@ public class Body : MonoBehaviour, IHittable
     }
 
     /// <summary>
-    /// HP falls by dmg and the force pushes the body. The mind hears of the hit. At zero HP the body
-    /// dies and the dealer is told of the kill.
+    /// The mind hears of the hit; at zero HP the body dies and the dealer is told of the kill.
     /// </summary>
     public virtual void takeDMG(float dmg, Vector2 force, Vector2 hitPoint, out bool died, Body damageDealer, bool softDamage = false)
     {
@@ -143,17 +121,10 @@ public class Body : MonoBehaviour, IHittable
         takeDMG(dmg, force, point, out died, null);
     }
 
-    /// <summary>
-    /// Called on the dealer of a killing hit with the body it killed.
-    /// </summary>
     public virtual void KilledMe(Body body)
     {
     }
 
-    /// <summary>
-    /// The mind hears of the death and the whole object goes at the end of the frame, its Mind
-    /// with it.
-    /// </summary>
     public virtual void die()
     {
         if (!IsAlive) return;
@@ -164,7 +135,7 @@ public class Body : MonoBehaviour, IHittable
     #endregion
 
     /// <summary>
-    /// Animation events. The shared moves are done here; bodies add their own codes.
+    /// Animation events: the shared moves are done here, bodies add their own codes.
     /// </summary>
     public virtual void pingFromAnimator(AnimatorPingCode code)
     {

@@ -1,19 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// The vampire Bro boss. MindBro picks its moves; each move has a timer that must be at zero
-/// before the move can start again.
+/// The vampire Bro boss. A move starts again only once its timer is at zero.
 /// </summary>
 public class BodyBro : BodyEnemy
 {
     [Header("BRO")]
-    /// <summary>
-    /// Scene setting: MindBro picks no target until this is set.
-    /// </summary>
     public bool startAttack;
-    /// <summary>
-    /// Scene setting: heroes on the surface may be targeted.
-    /// </summary>
     public bool shouldAttackOnSurface;
 
     public float hitCooldown = 2;
@@ -36,8 +29,7 @@ public class BodyBro : BodyEnemy
     }
 
     /// <summary>
-    /// forward is the melee hit, normal the spin, down the bat and up the teleport: the move's
-    /// trigger is set and its timer restarted.
+    /// forward is the melee hit, normal the spin, down the bat and up the teleport.
     /// </summary>
     public void attack(AttackDirection direction, AttackState state)
     {

@@ -1,5 +1,5 @@
 /// <summary>
-/// The cerber boss of Medieval02. Its mind stays off until the stage starts its fight.
+/// The cerber boss of Medieval02.
 /// </summary>
 public class BodyCerber : BodyEnemy
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The crystal the heroes must destroy. Its destruction records the hero who did it and moves the
-/// stage on.
+/// The crystal the heroes must destroy; its destruction moves the stage on.
 /// </summary>
 public class BodyCrystal : Body
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// A townsfolk body, walked by its MindFolk or by the stage script through Utils.move.
+/// A townsfolk body.
 /// </summary>
 public class BodyFolk : Body
 {

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A hero's body, moved by its MindPlayer. It attacks with its hit box, pays specials in RP, hides
-/// in hide spots and regenerates HP and RP.
+/// A hero's body, moved by its MindPlayer: it attacks, pays specials in RP and hides.
 /// </summary>
 public class BodyHero : Body
 {
@@ -17,7 +16,6 @@ public class BodyHero : Body
         public float fly;
     }
 
-    protected const string ATTACK = "Attack";
     protected const string SPECIAL = "Special";
 
     [Header("BODY HERO")]
@@ -52,7 +50,6 @@ public class BodyHero : Body
     protected float defaultDrag, defaultGravity, defaultRegenHP, defaultRegenRP;
     protected int defaultLayerID, defaultPhysicalLayerID, defaultArmor;
 
-    BoxCollider2D hitBoxCollider;
     float comboTimer;
     AttackState lastAttack;
 
@@ -63,7 +60,6 @@ public class BodyHero : Body
         base.Awake();
         if (!groundCheck) groundCheck = GetComponentInChildren<GroundCheck>();
         if (!Teleporter) Teleporter = GetComponent<Teleporter>();
-        hitBoxCollider = hitBox.GetComponent<BoxCollider2D>();
 
         defaultDrag = rigidbody.drag;
         defaultGravity = rigidbody.gravityScale;
@@ -74,10 +70,6 @@ public class BodyHero : Body
         defaultArmor = armor;
     }
 
-    /// <summary>
-    /// Regenerates RP (HP in the base), faces the way the rigidbody moves, looks for hide spots,
-    /// lands the hit box of a running attack and updates the animator.
-    /// </summary>
     protected override void Update()
     {
         base.Update();
@@ -91,8 +83,7 @@ public class BodyHero : Body
 
         if (attackState != AttackState.none)
         {
-            int mask = Layers.GetMask(Layers.Enemy, Layers.JumpDown, Layers.HideSpot);
-            foreach (Collider2D c in Physics2D.OverlapBoxAll(boxCenter(hitBox, hitBoxCollider), boxSize(hitBox, hitBoxCollider), 0, mask))
+            foreach (Collider2D c in overlap(hitBox, hitBox.GetComponent<BoxCollider2D>(), Layers.GetMask(Layers.Enemy, Layers.JumpDown, Layers.HideSpot)))
             {
                 Body body = c.GetComponent<Body>();
                 if (body && body != this)
@@ -103,9 +94,6 @@ public class BodyHero : Body
         animate();
     }
 
-    /// <summary>
-    /// Sets the animator's movement parameters each frame.
-    /// </summary>
     public virtual void animate()
     {
         animator.SetFloat("Speed", Mathf.Abs(rigidbody.velocity.x));
@@ -116,8 +104,7 @@ public class BodyHero : Body
 
     #region actions
     /// <summary>
-    /// Jumps from the ground: the clip's jumpGround event gives the speed. In the air, a hero that
-    /// can fly flaps upward.
+    /// In the air, a hero that can fly flaps upward.
     /// </summary>
     public virtual bool jump()
     {
@@ -132,8 +119,7 @@ public class BodyHero : Body
     }
 
     /// <summary>
-    /// Starts an attack. auto becomes single with a direction and aoe without one. An attack of
-    /// the same kind within comboTime of the previous one is the next step of its combo.
+    /// auto becomes single with a direction and aoe without one.
     /// </summary>
     public virtual bool attack(AttackDirection direction = AttackDirection.normal, AttackState state = AttackState.auto)
     {
@@ -146,12 +132,12 @@ public class BodyHero : Body
         attackState = lastAttack = state;
         attackDirection = direction;
         bodyHitList.Clear();
-        animator.SetTrigger(ATTACK);
+        animator.SetTrigger("Attack");
         return true;
     }
 
     /// <summary>
-    /// Starts a special when RP covers its cost. The cost is paid where the special acts.
+    /// Needs RP to cover its cost, which is paid where the special acts.
     /// </summary>
     public virtual bool special(AttackDirection direction = AttackDirection.normal, AttackState state = AttackState.auto)
     {
@@ -163,9 +149,6 @@ public class BodyHero : Body
         return true;
     }
 
-    /// <summary>
-    /// The idle event ends the attack; the shared moves are the base's.
-    /// </summary>
     public override void pingFromAnimator(AnimatorPingCode code)
     {
         base.pingFromAnimator(code);
@@ -187,10 +170,13 @@ public class BodyHero : Body
         return true;
     }
 
+    /// <summary>
+    /// The hit box's damage gains the hero's own talent multiplier.
+    /// </summary>
     protected virtual void DealDamage(Body body, Vector2 hitPoint)
     {
         bool died;
-        body.takeDMG(getDMG(), getKnockbackForce(), hitPoint, out died, this);
+        body.takeDMG(getDMG() * GetTalentDMG_multiplier(attackType), getKnockbackForce(), hitPoint, out died, this);
     }
 
     /// <summary>
@@ -202,7 +188,7 @@ public class BodyHero : Body
     }
 
     /// <summary>
-    /// The entry of the running attack: its special's while a special runs, else its combo step's.
+    /// Its special's entry while a special runs, else its combo step's.
     /// </summary>
     public AttackStat GetComboStat()
     {
@@ -211,15 +197,16 @@ public class BodyHero : Body
         return comboStats[Mathf.Clamp(comboCount - 1, 0, comboStats.Length - 1)];
     }
 
-    public float getDMG()
+    Talents.TypeAttack attackType
     {
-        Talents.TypeAttack type = attackState == AttackState.special || attackState == AttackState.holdSpecial ? Talents.TypeAttack.special : Talents.TypeAttack.normal;
-        return GetComboStat().dmg * Talents.GetLvlDmgMultiplier(this, type);
+        get { return attackState == AttackState.special || attackState == AttackState.holdSpecial ? Talents.TypeAttack.special : Talents.TypeAttack.normal; }
     }
 
-    /// <summary>
-    /// The entry's knockback turned to the facing.
-    /// </summary>
+    public float getDMG()
+    {
+        return GetComboStat().dmg * Talents.GetLvlDmgMultiplier(this, attackType);
+    }
+
     public Vector2 getKnockbackForce()
     {
         Vector2 force = GetComboStat().knockback;
@@ -232,9 +219,6 @@ public class BodyHero : Body
         return specialStats.stats[SpecialStats.index(direction)].cost;
     }
 
-    /// <summary>
-    /// 1 is the hero's own damage; heroes add their talents' percents.
-    /// </summary>
     protected virtual float GetTalentDMG_multiplier(Talents.TypeAttack type)
     {
         return 1f;
@@ -247,14 +231,10 @@ public class BodyHero : Body
     #endregion
 
     #region hiding
-    /// <summary>
-    /// The hide spot the trigger collider stands at, or null.
-    /// </summary>
     protected virtual void collideHideSpots()
     {
         hideSpot = null;
-        BoxCollider2D box = (BoxCollider2D)colliderTrigger;
-        foreach (Collider2D c in Physics2D.OverlapBoxAll(boxCenter(transform, box), boxSize(transform, box), 0))
+        foreach (Collider2D c in overlap(transform, (BoxCollider2D)colliderTrigger))
         {
             IHideSpot spot = c.GetComponentInParent<IHideSpot>();
             if (spot != null)
@@ -293,22 +273,15 @@ public class BodyHero : Body
     }
     #endregion
 
-    /// <summary>
-    /// Colliders of a layer that overlap the box, placed and scaled by the transform.
-    /// </summary>
     protected Collider2D[] collideBox(string layerName, Transform transform, BoxCollider2D box)
     {
-        return Physics2D.OverlapBoxAll(boxCenter(transform, box), boxSize(transform, box), 0, 1 << LayerMask.NameToLayer(layerName));
+        return overlap(transform, box, 1 << LayerMask.NameToLayer(layerName));
     }
 
-    static Vector2 boxCenter(Transform t, BoxCollider2D box)
+    static Collider2D[] overlap(Transform t, BoxCollider2D box, int mask = Physics2D.AllLayers)
     {
         Vector3 scale = t.lossyScale;
-        return new Vector2(t.position.x + box.offset.x * scale.x, t.position.y + box.offset.y * scale.y);
-    }
-
-    static Vector2 boxSize(Transform t, BoxCollider2D box)
-    {
-        return new Vector2(box.size.x * t.lossyScale.x, box.size.y * t.lossyScale.y);
+        Vector2 center = new Vector2(t.position.x + box.offset.x * scale.x, t.position.y + box.offset.y * scale.y);
+        return Physics2D.OverlapBoxAll(center, new Vector2(box.size.x * scale.x, box.size.y * scale.y), 0, mask);
     }
 }

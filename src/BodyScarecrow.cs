@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A scarecrow of the fields: a hide spot where the werewolf in human form takes the scarecrow's
-/// place.
+/// A scarecrow: a hide spot where the werewolf in human form takes its place.
 /// </summary>
 public class BodyScarecrow : Body, IHideSpot
 {

@@ -1,17 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// An enemy that calls its summons around itself every summonCooldown while its mind is on, or at
-/// once through ForceSummon. It can be charmed.
+/// An enemy that calls its summons around itself every summonCooldown while its mind is on.
 /// </summary>
 public class BodySummoner : BodyEnemy, ICharmable
 {
     [Header("SUMMONER")]
     public GameObject[] summonPrefabs;
     public float summonCooldown = 10;
-    /// <summary>
-    /// The summons stand this far apart, centred on the summoner.
-    /// </summary>
     public float summonSpacing = 1.5f;
     float summonTimer;
 
@@ -30,9 +26,6 @@ public class BodySummoner : BodyEnemy, ICharmable
         }
     }
 
-    /// <summary>
-    /// Spawns its summons now and starts the cooldown again.
-    /// </summary>
     public void ForceSummon()
     {
         summonTimer = summonCooldown;

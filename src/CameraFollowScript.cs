@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A player's camera rig. Each late frame CameraManager moves it towards objectToFollow plus its
-/// offset and zoom; with nothing to follow it stays where it is.
+/// A player's camera rig, moved by CameraManager towards objectToFollow.
 /// </summary>
 public class CameraFollowScript : MonoBehaviour
 {
@@ -16,9 +15,6 @@ public class CameraFollowScript : MonoBehaviour
     private Vector3 zoomOffset, zoomFrom, zoomTo;
     private float zoomTime, zoomElapsed;
 
-    /// <summary>
-    /// Steps towards the target, or jumps onto it when instant.
-    /// </summary>
     public void follow(bool instant)
     {
         if (zoomElapsed < zoomTime)
@@ -33,9 +29,6 @@ public class CameraFollowScript : MonoBehaviour
         transform.position = instant ? target : Vector3.Lerp(transform.position, target, followSpeed * Time.deltaTime);
     }
 
-    /// <summary>
-    /// Moves the camera by the offset (z towards the scene) over time seconds.
-    /// </summary>
     public void zoom(Vector3 offset, float time)
     {
         zoomFrom = zoomOffset;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the two players' cameras and moves them after everything else has moved. Reached through
-/// the static cm.
+/// Holds the two players' cameras and moves them after everything else has moved.
 /// </summary>
 public class CameraManager : MonoBehaviour
 {
@@ -27,15 +26,12 @@ public class CameraManager : MonoBehaviour
         PrimaryCamera.instant = false;
     }
 
-    public void CamerasZoomIn(float xOffset, float yOffset, float zOffset, float time = 1f)
+    public void CamerasZoomIn(float xOffset, float yOffset, float zOffset, float time)
     {
         camera1.zoom(new Vector3(xOffset, yOffset, zOffset), time);
         camera2.zoom(new Vector3(xOffset, yOffset, zOffset), time);
     }
 
-    /// <summary>
-    /// Back to the normal view over zoomOutTime.
-    /// </summary>
     public void CamerasZoomOut()
     {
         camera1.zoom(Vector3.zero, zoomOutTime);

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// For its duration the owner's mind is off and its sprites take ColorManager.cm.friendlyColor;
-/// both come back when it ends.
+/// For its duration the owner's mind is off and its sprites take the friendly colour.
 /// </summary>
 public class CharmDebuff : Debuff
 {
@@ -11,7 +10,6 @@ public class CharmDebuff : Debuff
 
     public override void StartDebuff(float dps, float duration, Body dealer, float interval, bool restart)
     {
-        // A charm does no damage, so it has no ticks.
         base.StartDebuff(dps, duration, dealer, 0, restart);
         if (renderers != null) return;
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the flying objects of the scene (projectiles, fading wolf heads) under one scene object,
-/// made on first use.
+/// Holds the scene's flying objects.
 /// </summary>
 public static class Collector
 {

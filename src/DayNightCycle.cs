@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The stage's clock. The hour advances by hoursPerSecond of game time and wraps at 24. Dawn and
-/// day are the hours from dawnHour and dayHour up to nightHour.
+/// The stage's clock: the hour advances by hoursPerSecond of game time and wraps at 24.
 /// </summary>
 public class DayNightCycle : MonoBehaviour
 {
@@ -15,9 +14,6 @@ public class DayNightCycle : MonoBehaviour
     public float dayHour = 7f;
     public float nightHour = 19f;
 
-    /// <summary>
-    /// The current hour, 0 without a clock in the scene.
-    /// </summary>
     public static float Hour { get { return dnc ? dnc.hour : 0f; } }
 
     public static bool Dawn { get { return dnc && dnc.hour >= dnc.dawnHour && dnc.hour < dnc.dayHour; } }

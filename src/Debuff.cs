@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A timed effect living on a child of the body it hurts. Each interval it deals dps x interval as
-/// soft damage to ownerBody, until its duration ends; then it goes.
+/// A timed effect on a child of the body it hurts: it deals dps as soft damage each interval.
 /// </summary>
 public class Debuff : MonoBehaviour
 {
@@ -17,8 +16,7 @@ public class Debuff : MonoBehaviour
     int ticks;
 
     /// <summary>
-    /// Starts the target's running debuff of this kind again, or puts a copy of the prefab under
-    /// the target and starts it, so that debuffs of one kind do not stack.
+    /// Restarts the target's debuff of this kind, or starts a copy of the prefab under it.
     /// </summary>
     public static T init<T>(GameObject prefab, GameObject target, Body dealer, float dps, float duration, float interval) where T : Debuff
     {
@@ -29,8 +27,7 @@ public class Debuff : MonoBehaviour
     }
 
     /// <summary>
-    /// restart sets the time left back to the whole duration; otherwise a running debuff keeps its
-    /// time.
+    /// Without restart a running debuff keeps its time left.
     /// </summary>
     public virtual void StartDebuff(float dps, float duration, Body dealer, float interval, bool restart)
     {
@@ -48,9 +45,7 @@ public class Debuff : MonoBehaviour
 
     protected virtual void Update()
     {
-        // Ticks are counted from the time gone, so the frames' rounding cannot lose the last: 3 s at
-        // 1 s intervals gives 3 ticks, the last as the time runs out. An interval of 0 means the
-        // debuff has no ticks of its own.
+        // Ticks are counted from the time gone, so rounding cannot lose the last; interval 0: none.
         bool over = Utils.Countdown(ref timeLeft);
         if (isActive && interval > 0 && ticks < (int)((duration - timeLeft) / interval + 0.001f))
         {
@@ -59,7 +54,6 @@ public class Debuff : MonoBehaviour
             ownerBody.takeDMG(dps * interval, Vector2.zero, ownerBody.transform.position, out died, damageDealer, true);
         }
 
-        // Switched off from outside (a detonated leech) or run out: it ends this frame.
         if (!isActive || over)
         {
             End();

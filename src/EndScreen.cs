@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The screen shown when a stage ends: won or lost, and why. Hidden until Show.
+/// The screen shown when a stage ends.
 /// </summary>
 public class EndScreen : MonoBehaviour
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A hero's explosion: ExplosionWolfHead's blast (each enemy Body hit once, enemy projectiles
-/// destroyed, gone when its particles end), started from the hero's body.
+/// ExplosionWolfHead's blast, started from a hero's body.
 /// </summary>
 public class Explosion : ExplosionWolfHead
 {

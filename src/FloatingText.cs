@@ -11,9 +11,6 @@ public class FloatingText : MonoBehaviour
     TextMesh textMesh;
     float timeLeft = lifeTime;
 
-    /// <summary>
-    /// Shows the text at the position in the colour; a big one is half as large again.
-    /// </summary>
     public static void ShowString(string text, Vector3 position, Color color, bool big = false)
     {
         GameObject go = new GameObject("Floating Text", typeof(TextMesh), typeof(FloatingText));

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Applies the stage's fog to the fog sprite it sits on: the fog colour, as opaque as the
-/// intensity.
+/// Applies the stage's fog to its sprite: the fog colour, as opaque as the intensity.
 /// </summary>
 public class FogManager : MonoBehaviour
 {

@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits at a hero's feet and tells whether it stands on the Ground or on a Platform layer.
+/// Sits at a hero's feet and tells whether it stands on Ground or on a Platform.
 /// </summary>
 public class GroundCheck : MonoBehaviour
 {
     public Vector2 size = new Vector2(0.5f, 0.1f);
     public bool grounded;
-    /// <summary>
-    /// Standing on a platform, which can be dropped through, rather than on solid ground.
-    /// </summary>
     public bool groundedPlatform;
 
     void Update()

@@ -1,18 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The hell portals, opened one after another as the hell runes are activated, and the cages
-/// opened with them.
+/// The hell portals and cages, opened one after another.
 /// </summary>
 public class HellTeleportController : MonoBehaviour
 {
-    /// <summary>
-    /// In the order they open; only the first is open at the start.
-    /// </summary>
     public GameObject[] portals;
-    /// <summary>
-    /// Closed cages in the order they open.
-    /// </summary>
     public GameObject[] cages;
 
     private int active;
@@ -26,9 +19,6 @@ public class HellTeleportController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Opens the portal after the active one, which becomes the active one; the last one stays.
-    /// </summary>
     public void OpenNextPortal()
     {
         active = Mathf.Min(active + 1, portals.Length - 1);

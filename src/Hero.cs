@@ -9,9 +9,6 @@ public class Hero
     public string name;
     public MonsterID monsterID;
     public int level = 1;
-    /// <summary>
-    /// The PetController.PetType that goes with the hero, if it owns it.
-    /// </summary>
     public int selectedPet;
     /// <summary>
     /// One bit for each PetController.PetType the hero owns.

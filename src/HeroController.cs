@@ -3,8 +3,7 @@ using Rewired;
 using UnityEngine;
 
 /// <summary>
-/// The older hero controller. Attack and Special pick a move by the held direction; quick repeats
-/// step the combo from 1 to 3, and its hit box hands each hittable it touches to hitBoxTriggered.
+/// The older hero controller: quick repeats step the combo from 1 to 3.
 /// </summary>
 [RequireComponent(typeof(Rigidbody2D))]
 public abstract class HeroController : MonoBehaviour, IHittable
@@ -19,8 +18,7 @@ public abstract class HeroController : MonoBehaviour, IHittable
     public float Res;
     public float Res_Max = 100f;
     /// <summary>
-    /// A press within this time of the previous one is the next combo step; the hit box hits for
-    /// as long.
+    /// A press within this time of the previous one is the next combo step.
     /// </summary>
     public float comboTime = 0.5f;
 
@@ -68,9 +66,6 @@ public abstract class HeroController : MonoBehaviour, IHittable
         OnTriggerStay2D(other);
     }
 
-    /// <summary>
-    /// Only contacts of the hit box count, while a move runs.
-    /// </summary>
     void OnTriggerStay2D(Collider2D other)
     {
         IHittable hittable = other.GetComponent<IHittable>();

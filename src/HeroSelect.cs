@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The saved heroes and which of them the players chose, kept in PlayerPrefs. With nothing saved
-/// there is one player and the two starting heroes, a werewolf and a vampire.
+/// The saved heroes and the players' choice, kept in PlayerPrefs.
 /// </summary>
 public static class HeroSelect
 {
-    /// <summary>
-    /// Loaded on first use and again by loadHeroes.
-    /// </summary>
+    static List<Hero> list;
+
     public static List<Hero> heroList
     {
         get
@@ -19,19 +17,12 @@ public static class HeroSelect
         }
     }
 
-    static List<Hero> list;
-
     public static int players { get { return PlayerPrefs.GetInt("Players", 1); } }
-
-    /// <summary>
-    /// Index into heroList of player 1's hero.
-    /// </summary>
     public static int hero1 { get { return PlayerPrefs.GetInt("Hero1", 0); } }
     public static int hero2 { get { return PlayerPrefs.GetInt("Hero2", 1); } }
 
     /// <summary>
-    /// "Heroes" is the count; hero i is kept under "Hero" + i + "Name", "Monster", "Level", "Pet",
-    /// "Pets" and "Talents" (one digit a talent, in Talents.Names order).
+    /// Hero i is kept under "Hero" + i + "Name", "Monster", "Level", "Pet", "Pets" and "Talents".
     /// </summary>
     public static void loadHeroes()
     {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Marks an enemy that the vampire's seventh AoE hit may charm instead of hurting.
+/// An enemy the vampire can charm.
 /// </summary>
 public interface ICharmable
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The vampire's servant: a hide spot where the vampire hides behind him.
+/// The vampire's servant: a hide spot.
 /// </summary>
 public class Igor : MonoBehaviour, IHideSpot
 {

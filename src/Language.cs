@@ -3,14 +3,10 @@
 /// </summary>
 public static class Language
 {
-    static LanguagePack pack;
+    static readonly LanguagePack pack = new LanguagePack();
 
-    /// <summary>
-    /// The English pack, made on first use.
-    /// </summary>
     public static LanguagePack get()
     {
-        if (pack == null) pack = new LanguagePack();
         return pack;
     }
 }

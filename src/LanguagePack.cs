@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Every text of the game in one language. Dialog lines are "SPEAKER:text" as DialogSystem reads
-/// them, so the text itself holds no colon.
+/// Every text of the game. Dialog lines are "SPEAKER:text", so the text holds no colon.
 /// </summary>
 public class LanguagePack
 {
@@ -27,9 +26,7 @@ public class LanguagePack
     public string lost = "Defeat";
     public string stage = "Stage";
 
-    /// <summary>
-    /// Quest names by the stage number shown in the title.
-    /// </summary>
+    // Quest names by the stage number shown in the title.
     public Dictionary<int, string> questNames = new Dictionary<int, string>
     {
         { 1, "Imps in the Village" },
@@ -37,10 +34,7 @@ public class LanguagePack
         { 16, "Hell Runes" },
     };
 
-    /// <summary>
-    /// dialogs[stage][index]: the lines of one dialog. Stage 21 holds the enemy introductions
-    /// shared by all stages.
-    /// </summary>
+    // dialogs[stage][index]; stage 21 holds the enemy introductions of all stages.
     public Dictionary<int, Dictionary<int, string[]>> dialogs = new Dictionary<int, Dictionary<int, string[]>>
     {
         { 1, new Dictionary<int, string[]>

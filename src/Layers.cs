@@ -14,9 +14,6 @@ public static class Layers
             this.name = name;
         }
 
-        /// <summary>
-        /// Looked up each time, so it always agrees with LayerMask.NameToLayer.
-        /// </summary>
         public int id { get { return LayerMask.NameToLayer(name); } }
 
         public static implicit operator int(Layer layer)
@@ -25,7 +22,6 @@ public static class Layers
         }
     }
 
-    public static readonly Layer Default = new Layer("Default");
     public static readonly Layer Player = new Layer("Player");
     public static readonly Layer PlayerGhost = new Layer("PlayerGhost");
     public static readonly Layer Enemy = new Layer("Enemy");
@@ -37,9 +33,6 @@ public static class Layers
     public static readonly Layer Crowd = new Layer("Crowd");
     public static readonly Layer HideSpot = new Layer("HideSpot");
 
-    /// <summary>
-    /// The bit mask of the given layers, as Physics2D queries take it.
-    /// </summary>
     public static int GetMask(params Layer[] layers)
     {
         int mask = 0;

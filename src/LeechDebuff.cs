@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A vampire's leech. It has no ticks of its own: the vampire calls Suck each LeechInterval. As a
-/// comparer it orders the vampire's LeechList with the most time left first.
+/// A vampire's leech; as a comparer it puts the most time left first.
 /// </summary>
 public class LeechDebuff : Debuff, IComparer<LeechDebuff>
 {
@@ -13,7 +12,7 @@ public class LeechDebuff : Debuff, IComparer<LeechDebuff>
     }
 
     /// <summary>
-    /// Drains dps from the owner and gives it to the vampire's HP; half of it when not full.
+    /// Drains dps from the owner to the vampire's HP; half of it when not full.
     /// </summary>
     public void Suck(bool full)
     {
@@ -31,8 +30,7 @@ public class LeechDebuff : Debuff, IComparer<LeechDebuff>
 
     void OnDestroy()
     {
-        // A leech that is gone leaves its vampire's list, so the vampire's repeating suck stops
-        // once none are left.
+        // So the vampire's repeating suck stops once none are left.
         BodyVampire vampire = damageDealer as BodyVampire;
         if (vampire) vampire.LeechList.Remove(this);
     }

@@ -5,16 +5,9 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class LevelLoad
 {
-    /// <summary>
-    /// loadedStage is false while the scene loads and tells afterwards whether it was a stage.
-    /// </summary>
     public static void loadScene(string name, bool isStage = true)
     {
-        MenuLoad.loadedStage = false;
-        if (isStage)
-        {
-            StageSelect.SetActiveStage(name);
-        }
+        if (isStage) StageSelect.SetActiveStage(name);
         SceneManager.LoadScene(name);
         MenuLoad.loadedStage = isStage;
     }

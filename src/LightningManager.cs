@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// While enabled, lightning flashes at random intervals between minTime and maxTime seconds: the
-/// flash object shows for flashTime and the thunder plays.
+/// While enabled, lightning flashes at random intervals between minTime and maxTime.
 /// </summary>
 public class LightningManager : MonoBehaviour
 {
@@ -19,27 +18,19 @@ public class LightningManager : MonoBehaviour
     void Start()
     {
         timer = Random.Range(minTime, maxTime);
-        if (flash) flash.SetActive(false);
+        flash.SetActive(false);
     }
 
     void Update()
     {
-        if (flashTimer > 0f && Utils.Countdown(ref flashTimer) && flash)
-        {
-            flash.SetActive(false);
-        }
+        if (Utils.Countdown(ref flashTimer)) flash.SetActive(false);
 
         if (enable && Utils.Countdown(ref timer))
         {
-            Flash();
+            flash.SetActive(true);
+            flashTimer = flashTime;
+            thunder.Play(transform);
             timer = Random.Range(minTime, maxTime);
         }
-    }
-
-    void Flash()
-    {
-        if (flash) flash.SetActive(true);
-        flashTimer = flashTime;
-        thunder.Play(transform);
     }
 }

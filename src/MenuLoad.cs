@@ -1,5 +1,5 @@
 /// <summary>
-/// What the last scene load brought: a stage or the menu. Stages wait for it before they run.
+/// Whether the last scene load brought a stage; stages wait for it before they run.
 /// </summary>
 public static class MenuLoad
 {

@@ -2,8 +2,7 @@ using Rewired;
 using UnityEngine;
 
 /// <summary>
-/// The main menu: player 1's controls drive it and Select starts the chosen stage. When the
-/// controls change it is initialized again with the new ones.
+/// The main menu: Select of player 1's controls starts the stage.
 /// </summary>
 public class MenuManager : MonoBehaviour
 {

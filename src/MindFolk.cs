@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A townsfolk's mind: it throws a torch when the stage tells it to, and runs to a stage bound
-/// when sent there.
+/// A townsfolk's mind: it throws torches and runs to a stage bound when the stage says so.
 /// </summary>
 public class MindFolk : MindEnemy
 {
@@ -21,7 +20,6 @@ public class MindFolk : MindEnemy
         if (!goingToBound) return;
 
         float distance = boundX - transform.position.x;
-        // Stops on the step that would carry it past the bound.
         if (Mathf.Abs(distance) <= runSpeed * Time.deltaTime)
         {
             goingToBound = false;
@@ -33,9 +31,6 @@ public class MindFolk : MindEnemy
         }
     }
 
-    /// <summary>
-    /// Faces the target and throws a torch straight at it.
-    /// </summary>
     public void ForceAttack(Transform target)
     {
         Vector2 direction = ((Vector2)(target.position - transform.position)).normalized;
@@ -44,9 +39,6 @@ public class MindFolk : MindEnemy
         torch.GetComponent<Projectile>().init(body, direction * torchSpeed, torchDmg, direction * torchKnockback);
     }
 
-    /// <summary>
-    /// Walks the folk to the stage's left or right bound.
-    /// </summary>
     public void GoToBoundPosition(bool left)
     {
         boundX = left ? StageController.boundLeft : StageController.boundRight;

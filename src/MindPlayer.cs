@@ -2,8 +2,7 @@ using Rewired;
 using UnityEngine;
 
 /// <summary>
-/// The player's mind of a hero: turns its Rewired player's input into walking, jumping, attacks,
-/// specials and hiding. Player 1 reads Controls.player1, player 2 Controls.player2.
+/// The player's mind of a hero: its Rewired player's input moves the hero.
 /// </summary>
 public class MindPlayer : Mind
 {
@@ -26,16 +25,10 @@ public class MindPlayer : Mind
     /// </summary>
     public float doubleTapTime = 0.3f;
 
-    /// <summary>
-    /// Horizontal and Vertical of this frame.
-    /// </summary>
     public Vector2 Input { get; private set; }
 
     public BodyHero bodyHero { get { return body as BodyHero; } }
 
-    /// <summary>
-    /// The player's hero from HeroSelect.
-    /// </summary>
     public Hero hero { get { return HeroSelect.heroList[playerID == 0 ? HeroSelect.hero1 : HeroSelect.hero2]; } }
 
     float attackHeld;
@@ -44,8 +37,7 @@ public class MindPlayer : Mind
     float tapTimer;
 
     /// <summary>
-    /// Claims player1 or player2 here, not in Awake: a spawned hero wakes before its playerID is
-    /// set, and spawnPlayer calls Start again after setting it.
+    /// Not in Awake: spawnPlayer sets playerID after it and calls Start again.
     /// </summary>
     public override void Start()
     {
@@ -59,7 +51,7 @@ public class MindPlayer : Mind
     }
 
     /// <summary>
-    /// Nothing is read while a cinematic plays: the stage moves the heroes then.
+    /// Nothing is read while a cinematic plays.
     /// </summary>
     public override void Update()
     {
@@ -71,7 +63,8 @@ public class MindPlayer : Mind
         readDoubleTap(direction);
 
         bodyHero.hideByInput(Input);
-        if (bodyHero.CanMove)
+        // While an attack runs and no direction is held, its own moves (a dash) keep their speed.
+        if (bodyHero.CanMove && (Input.x != 0 || bodyHero.attackState == AttackState.none))
             bodyHero.move(Input.x * bodyHero.speeds.walk);
 
         if (player.GetButtonDown("Jump"))
@@ -98,8 +91,7 @@ public class MindPlayer : Mind
     }
 
     /// <summary>
-    /// A direction pressed again within doubleTapTime of its last press gives its double, which
-    /// lasts while that direction is held.
+    /// A direction pressed again within doubleTapTime gives its double while it is held.
     /// </summary>
     void readDoubleTap(AttackDirection direction)
     {
@@ -132,9 +124,6 @@ public class MindPlayer : Mind
         return AttackDirection.normal;
     }
 
-    /// <summary>
-    /// Each player's camera follows its own hero again; instant puts it there at once.
-    /// </summary>
     public static void ReturnsCameras(bool instant = false)
     {
         foreach (MindPlayer player in new[] { player1, player2 })

@@ -1,16 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// An arrow at a hero that turns to point at its target and is hidden without one. The main
-/// arrows (one a hero) show the stage's objective.
+/// An arrow at a hero that points at its target and is hidden without one.
 /// </summary>
 public class ObjectiveArrow : MonoBehaviour
 {
     public static ObjectiveArrow mainArrow1, mainArrow2;
 
-    /// <summary>
-    /// Points both main arrows at the target; null hides them.
-    /// </summary>
     public static Transform BothArrows
     {
         set
@@ -22,9 +18,6 @@ public class ObjectiveArrow : MonoBehaviour
 
     public Transform target;
 
-    /// <summary>
-    /// Set on the hero's objective arrow. Start makes it the main arrow of that hero's player.
-    /// </summary>
     [SerializeField] private bool isMain;
 
     private Renderer[] renderers;
@@ -33,7 +26,6 @@ public class ObjectiveArrow : MonoBehaviour
     {
         renderers = GetComponentsInChildren<Renderer>(true);
 
-        // Start runs after StageController has given the spawned hero its playerID.
         if (isMain)
         {
             MindPlayer player = transform.root.GetComponentInChildren<MindPlayer>(true);

@@ -3,16 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The stage's tasks on the HUD. A task line keeps the label the scene gave it and shows "[x] " or
-/// "[ ] " before it once its state is set; it stays as the scene set it until a stage shows it.
+/// The stage's tasks on the HUD: a task line shows "[x] " or "[ ] " before the scene's label.
 /// </summary>
 public class ObjectiveManager : MonoBehaviour
 {
     static ObjectiveManager om;
 
-    /// <summary>
-    /// The HUD's task lines by task index.
-    /// </summary>
     public Text[] tasks;
 
     private readonly Dictionary<Text, string> labels = new Dictionary<Text, string>();
@@ -22,9 +18,6 @@ public class ObjectiveManager : MonoBehaviour
         om = this;
     }
 
-    /// <summary>
-    /// Shows the task with its state.
-    /// </summary>
     public static void initTask(int index, bool done)
     {
         SetTaskVisible(index);

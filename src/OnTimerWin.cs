@@ -3,13 +3,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Counts its time down on the "Timer" text and raises ShouldMoveOn when it reaches zero.
-/// StageController disables it when the stage ends.
 /// </summary>
 public class OnTimerWin : MonoBehaviour
 {
-    /// <summary>
-    /// Seconds left.
-    /// </summary>
     public float time = 60f;
 
     private Text timerText;

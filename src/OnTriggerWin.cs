@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A zone that ends a scripted step: the first hero entering it is recorded and ShouldMoveOn is
-/// raised, once.
+/// A zone whose first hero is recorded and raises ShouldMoveOn, once.
 /// </summary>
 public class OnTriggerWin : MonoBehaviour
 {
     /// <summary>
-    /// The hero that last entered a zone. Dialogs and cinematics without a given hero go to it.
+    /// Dialogs and cinematics without a given hero go to it.
     /// </summary>
     public static MindPlayer LastTriggerPlayer;
 

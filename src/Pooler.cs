@@ -1,22 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// A pool of copies of one prefab, kept as its children. get finds the pool of a prefab (made on
-/// first use) and hands out an inactive copy made active, or a new one while the pool holds fewer
-/// than size; else null.
+/// A pool of copies of one prefab, kept as its children and made on first use.
 /// </summary>
 public class Pooler : MonoBehaviour
 {
     public GameObject prefab;
     public int size = 20;
 
+    /// <summary>
+    /// An inactive copy made active, a new one below size, else null.
+    /// </summary>
     public static GameObject get(GameObject prefab)
     {
-        Pooler pool = null;
-        foreach (Pooler p in FindObjectsOfType<Pooler>())
-        {
-            if (p.prefab == prefab) pool = p;
-        }
+        Pooler pool = System.Array.Find(FindObjectsOfType<Pooler>(), p => p.prefab == prefab);
         if (!pool)
         {
             pool = new GameObject(prefab.name + " Pool").AddComponent<Pooler>();

@@ -1,16 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A potion lying in the stage. The first hero touching it collects it; the base potion is then
-/// marked collected and removed.
+/// A potion lying in the stage, collected by the first hero touching it.
 /// </summary>
 public class PotionCollectable : MonoBehaviour
 {
     protected bool isCollected;
 
-    /// <summary>
-    /// The base potion needs no setup; potions that stand for a task register it here.
-    /// </summary>
     protected virtual void Start()
     {
     }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Player 1's view. show switches its camera on and off; instant makes the cameras jump onto their
-/// targets on the next frame instead of gliding.
+/// Player 1's view. instant makes the cameras jump onto their targets on the next frame.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class PrimaryCamera : MonoBehaviour

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Flies at the velocity given by init and hits the first body of the other side: a hero's
-/// projectile hits enemies, any other hits heroes. Then, or at the end of its distance or life, it
-/// goes back to its pool or is destroyed.
+/// Flies at its velocity and hits the first body of the other side.
 /// </summary>
 [RequireComponent(typeof(Rigidbody2D))]
 public class Projectile : MonoBehaviour
@@ -37,13 +35,9 @@ public class Projectile : MonoBehaviour
         maxDistance = 0;
         timeLeft = lifeTime;
         flying = true;
-        // A pooled projectile stays in its pool; the others are held by the collector.
         if (!GetComponentInParent<Pooler>()) transform.SetParent(Collector.projectiles, true);
     }
 
-    /// <summary>
-    /// It goes once it is this far from where it was shot.
-    /// </summary>
     public void DestroyAfterDistance(float distance)
     {
         maxDistance = distance;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Applies the stage's rain to the rain particles it sits on: intensity 1 emits maxRate drops a
-/// second and 0 stops the emission; the wind slants the rain (1 tilts it by maxTilt degrees).
+/// Applies the stage's rain and wind to the rain particles it sits on.
 /// </summary>
 public class RainManager : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Keeps one player's revive point. Reviver1 is player 1's, Reviver2 player 2's.
+/// Keeps one player's revive point.
 /// </summary>
 public class ReviveController
 {
@@ -15,8 +15,7 @@ public class ReviveController
     }
 
     /// <summary>
-    /// Setting a new checkpoint turns the old one off for this player and the new one on. The old
-    /// one may belong to a scene that is gone, then it is skipped.
+    /// Setting a new checkpoint turns the old one off for this player and the new one on.
     /// </summary>
     public Checkpoint Checkpoint
     {

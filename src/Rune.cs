@@ -1,16 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A portal rune. A hero at it pressing up is carried by its Teleporter to the other rune of the
-/// same SpawnerID; the hero is recorded and ShouldMoveOn is raised.
+/// A portal rune: a hero at it pressing up is carried to the other rune of its SpawnerID.
 /// </summary>
 public class Rune : MonoBehaviour
 {
     public static MindPlayer LastPlayerUsingPortal;
 
-    /// <summary>
-    /// How near a hero must stand, in x and in y, to use it.
-    /// </summary>
     public float reach = 1f;
 
     private readonly bool[] upHeld = new bool[2];
@@ -30,8 +26,7 @@ public class Rune : MonoBehaviour
     }
 
     /// <summary>
-    /// The first hero within reach of the point whose up press starts now, or null. upHeld keeps
-    /// each player's up from the last call, so up held on arrival does not count again.
+    /// The first hero within reach whose up press starts now; upHeld keeps each player's last up.
     /// </summary>
     public static MindPlayer PressedUpAt(Transform point, float reach, bool[] upHeld)
     {

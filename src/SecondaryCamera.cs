@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Player 2's view. show switches its camera on and off; it is hidden while one player plays.
+/// Player 2's view.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class SecondaryCamera : MonoBehaviour

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pairs two runes under one id: the enter portal on the surface and the return portal below. A
-/// hero using one comes out at the other.
+/// Pairs two runes under one id: the enter portal on the surface and the return portal below.
 /// </summary>
 public class SpawnerID : MonoBehaviour
 {
@@ -10,9 +9,6 @@ public class SpawnerID : MonoBehaviour
     public Rune enterPortal;
     public Rune returnPortal;
 
-    /// <summary>
-    /// The first active spawner with the id, or null.
-    /// </summary>
     public static SpawnerID FindSpawnerByID(int id)
     {
         return System.Array.Find(FindObjectsOfType<SpawnerID>(), s => s.id == id);

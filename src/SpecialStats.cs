@@ -1,16 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Values of a hero's specials, one entry each: normal 0, forward (left, right, doubleLeft,
-/// doubleRight) 1, up and doubleUp 2, down and doubleDown 3, same 4.
+/// A hero's specials: normal 0, forward/left/right 1, up 2, down 3, same 4 (doubles alike).
 /// </summary>
 public class SpecialStats : ScriptableObject
 {
     public AttackStat[] stats = { new AttackStat(), new AttackStat(), new AttackStat(), new AttackStat(), new AttackStat() };
 
-    /// <summary>
-    /// Index into stats of the special made in that direction.
-    /// </summary>
     public static int index(AttackDirection direction)
     {
         switch (direction)

@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The black screen over the stage. At a stage start it shows the stage title on black, waits the
-/// delay, then fades out; scripts fade it in and out again for scene changes.
+/// The black screen over the stage, with the stage title at a stage start.
 /// </summary>
 public class StageFader : MonoBehaviour
 {
@@ -18,14 +17,8 @@ public class StageFader : MonoBehaviour
     private float delay;
     private bool clearTitle;
 
-    /// <summary>
-    /// The delay of the opening fade: how long the title shows on black.
-    /// </summary>
     public static float GetDelayTime { get { return delayTime; } }
 
-    /// <summary>
-    /// Delay plus fade: when the opening fade has ended.
-    /// </summary>
     public static float GetTotalTime { get { return delayTime + fadingTime; } }
 
     void Awake()
@@ -65,17 +58,11 @@ public class StageFader : MonoBehaviour
         fader.fade(0f, time, delay);
     }
 
-    /// <summary>
-    /// Darkens the screen to black over time seconds, after delay.
-    /// </summary>
     public static void ScreenFadingIn(float time, float delay = 0f)
     {
         if (fader) fader.fade(1f, time, delay);
     }
 
-    /// <summary>
-    /// Clears the screen from black over time seconds, after delay.
-    /// </summary>
     public static void ScreenFadingOut(float time, float delay = 0f)
     {
         if (fader) fader.fade(0f, time, delay);

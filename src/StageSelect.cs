@@ -1,8 +1,7 @@
 using System.Text.RegularExpressions;
 
 /// <summary>
-/// The stage chosen to play: its number on its map and its quest name. Set when a stage scene is
-/// loaded.
+/// The stage chosen to play, set when a stage scene is loaded.
 /// </summary>
 public static class StageSelect
 {
@@ -12,12 +11,11 @@ public static class StageSelect
         map2
     }
 
-    public static int activeStage = 1;
+    static int activeStage = 1;
     public static ActiveMap activeMap = ActiveMap.map1;
 
     /// <summary>
-    /// Reads the stage from a scene name: its first digits are the number, and a name starting
-    /// with 'R' is on the second map ("Renaissance06" is stage 6 of map2).
+    /// The name's first digits are the number; a name starting with 'R' is on map2.
     /// </summary>
     public static void SetActiveStage(string sceneName)
     {
@@ -32,7 +30,7 @@ public static class StageSelect
     }
 
     /// <summary>
-    /// The quest name of the stage as its title shows it; map2 stages count from 11.
+    /// map2 stages count from 11.
     /// </summary>
     public static string GetActiveStageQuestName()
     {

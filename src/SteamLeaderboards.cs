@@ -12,28 +12,11 @@ public static class SteamLeaderboards
     }
 
     /// <summary>
-    /// The board's name for the active stage, e.g. "Medieval01 stageTime".
-    /// </summary>
-    public static string GetBoardName(Leaderboard board)
-    {
-        return SceneManager.GetActiveScene().name + " " + board;
-    }
-
-    /// <summary>
-    /// Uploads the score; a stage time ranks lower first.
+    /// To the active stage's board, e.g. "Medieval01 stageTime"; a stage time ranks lower first.
     /// </summary>
     public static void UpdateScore(int score, Leaderboard board, ELeaderboardUploadScoreMethod method)
     {
-        SteamLeaderboard_t handle = SteamUserStats.FindOrCreateLeaderboard(GetBoardName(board), getSortMethod(board));
+        SteamLeaderboard_t handle = SteamUserStats.FindOrCreateLeaderboard(SceneManager.GetActiveScene().name + " " + board, ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending);
         SteamUserStats.UploadLeaderboardScore(handle, method, score);
-    }
-
-    static ELeaderboardSortMethod getSortMethod(Leaderboard board)
-    {
-        switch (board)
-        {
-            case Leaderboard.stageTime: return ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending;
-        }
-        return ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending;
     }
 }

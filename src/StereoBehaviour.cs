@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the scene objects that keep a separate state for each of the two players.
+/// Base of the scene objects that keep a state for each of the two players.
 /// </summary>
 public class StereoBehaviour : MonoBehaviour
 {

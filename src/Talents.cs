@@ -1,6 +1,5 @@
 /// <summary>
-/// The heroes' talents: each hero has a level 0 to 3 in each, and each level gives a percent and a
-/// bonus that the bodies read. The first six are the werewolf's, the rest the vampire's.
+/// A hero's level 0 to 3 in each talent gives a percent and a bonus that the bodies read.
 /// </summary>
 public static class Talents
 {
@@ -34,13 +33,10 @@ public static class Talents
         }
     }
 
-    /// <summary>
-    /// Levels 1 to 3 of each talent, in Names order.
-    /// </summary>
+    // Levels 1 to 3 of each talent, in Names order.
     static readonly Stats[,] table =
     {
-        // LoneWolf: normal damage +percent; level 1 bonus is the bleeding time in s, later ones the
-        // bleeding's whole damage.
+        // LoneWolf: normal damage +percent; bonus: bleeding time in s at level 1, then its damage.
         { new Stats(0.1f, 3), new Stats(0.15f, 30), new Stats(0.2f, 45) },
         // ChildOfTheMoon: special damage +percent, rage maximum +bonus.
         { new Stats(0.1f, 10), new Stats(0.2f, 20), new Stats(0.3f, 30) },
@@ -50,8 +46,7 @@ public static class Talents
         { new Stats(0.25f, 50), new Stats(0.5f, 75), new Stats(1f, 100) },
         // CallOfFury: rage from hits +percent, rage falling back bonus % slower.
         { new Stats(0.25f, 25), new Stats(0.5f, 50), new Stats(0.75f, 75) },
-        // BattleFrenzy: attack speed +percent / 100 a rage point; from level 2, move speed by the
-        // bonus.
+        // BattleFrenzy: attack speed +percent / 100 a rage point; move speed by bonus from level 2.
         { new Stats(0.25f, 0), new Stats(0.5f, 50), new Stats(0.75f, 100) },
         // PowerfulMind: RP regeneration +percent, RP maximum +bonus.
         { new Stats(0.1f, 10), new Stats(0.2f, 20), new Stats(0.3f, 30) },
@@ -67,13 +62,11 @@ public static class Talents
         { new Stats(0.1f, 1), new Stats(0.2f, 2), new Stats(0.3f, 3) },
     };
 
-    /// <summary>
-    /// Damage gained a hero level above the first, by attack type.
-    /// </summary>
+    // Damage gained a hero level above the first, by attack type.
     static readonly float[] levelDmg = { 0.05f, 0.1f, 0.05f };
 
     /// <summary>
-    /// The level of the body's hero in the talent; 0 for a body without a hero.
+    /// 0 for a body without a hero.
     /// </summary>
     public static int getTalentLevel(Names name, Body body)
     {
@@ -82,7 +75,7 @@ public static class Talents
     }
 
     /// <summary>
-    /// The stats of the hero's level in the talent, or of the given level; zeros at level 0.
+    /// The stats of the hero's level, or of the given level; zeros at level 0.
     /// </summary>
     public static Stats getTalentStats(Names name, Body body, int level = -1)
     {
@@ -90,9 +83,6 @@ public static class Talents
         return level > 0 ? table[(int)name, level - 1] : new Stats();
     }
 
-    /// <summary>
-    /// 1 at hero level 1, rising with each level by the type's share.
-    /// </summary>
     public static float GetLvlDmgMultiplier(Body body, TypeAttack type)
     {
         MindPlayer player = body ? body.mind as MindPlayer : null;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Carries its hero's body to a rune's destination after a short travel time.
+/// Carries its hero's body to a destination after travelTime.
 /// </summary>
 public class Teleporter : MonoBehaviour
 {
@@ -9,9 +9,6 @@ public class Teleporter : MonoBehaviour
 
     private Vector3 destination;
 
-    /// <summary>
-    /// Starts a teleport; false while one is under way.
-    /// </summary>
     public bool Teleport(Vector3 destination)
     {
         if (IsInvoking("Arrive")) return false;
@@ -21,9 +18,6 @@ public class Teleporter : MonoBehaviour
         return true;
     }
 
-    /// <summary>
-    /// Cancels a teleport under way, so the body stays where it is.
-    /// </summary>
     public void Interrupt()
     {
         CancelInvoke("Arrive");

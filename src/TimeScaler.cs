@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The one place that changes the game's speed. Init puts it back to normal at a stage start.
+/// The one place that changes the game's speed.
 /// </summary>
 public static class TimeScaler
 {
@@ -12,7 +12,6 @@ public static class TimeScaler
 
     public static float TimeScale
     {
-        get { return Time.timeScale; }
         set { Time.timeScale = value; }
     }
 }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts real seconds up to its cooldown, so a change of time scale does not change its length.
-/// A new timer starts done; reset() starts a new wait.
+/// Counts unscaled seconds up to its cooldown; a new timer starts done.
 /// </summary>
 public class Timer
 {
@@ -15,20 +14,11 @@ public class Timer
         timer = cooldown;
     }
 
-    /// <summary>
-    /// Share of the wait gone by, 0 to 1.
-    /// </summary>
     public float percentDone { get { return Mathf.Clamp01(timer / cooldown); } }
 
-    /// <summary>
-    /// Advances the timer by the frame's real time. True once the cooldown is reached.
-    /// </summary>
     public bool update()
     {
-        if (timer < cooldown)
-        {
-            timer = Mathf.Min(cooldown, timer + Time.unscaledDeltaTime);
-        }
+        timer = Mathf.Min(cooldown, timer + Time.unscaledDeltaTime);
         return timer >= cooldown;
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Small helpers shared by every script: timers, invokes by method name, spawning and luck.
+/// Small helpers shared by every script.
 /// </summary>
 public static class Utils
 {
@@ -17,7 +17,7 @@ public static class Utils
     }
 
     /// <summary>
-    /// Invokes the method by its name, so CancelInvoke and IsInvoking with that name still see it.
+    /// By the method's name, so CancelInvoke and IsInvoking with that name still see it.
     /// </summary>
     public static void Invoke(MonoBehaviour behaviour, Action action, float time)
     {
@@ -34,9 +34,6 @@ public static class Utils
         return action.Method.Name;
     }
 
-    /// <summary>
-    /// Walks every living body at the signed horizontal speed (positive is right).
-    /// </summary>
     public static void move<T>(IEnumerable<T> bodies, float speed) where T : Body
     {
         if (bodies == null) return;
@@ -56,24 +53,18 @@ public static class Utils
         return UnityEngine.Object.Instantiate(prefab, position, prefab.transform.rotation);
     }
 
-    /// <summary>
-    /// The copy is made a child of parent, keeping the prefab's local placement.
-    /// </summary>
     public static GameObject Instantiate(GameObject prefab, Transform parent)
     {
         return UnityEngine.Object.Instantiate(prefab, parent);
     }
 
-    /// <summary>
-    /// True with the given chance: 0.4 is true four times in ten.
-    /// </summary>
     public static bool testLuck(float chance)
     {
         return UnityEngine.Random.value < chance;
     }
 
     /// <summary>
-    /// A vector of the given length at the angle in degrees, counted from the right anticlockwise.
+    /// Degrees count from the right, anticlockwise.
     /// </summary>
     public static Vector2 degreesToVector(float degrees, float length = 1f)
     {

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Rewired;
@@ -13,60 +11,49 @@ using static Prefabs;
 
 public class ControlsTests : EngineTest
 {
-    static readonly PointerEventData pointer = new PointerEventData();
-
-    public ControlsTests() { MenuManager.initialized = false; }
+    public ControlsTests() => MenuManager.initialized = false;
 
     static PointerEventData At(float x, float y) => new PointerEventData { position = new Vector2(x, y) };
 
     /// <summary>The on-screen controls: six buttons and a 100 x 100 joystick at the origin.</summary>
     static TouchInput Touch()
     {
-        TouchInput touch = new GameObject("Touch").AddComponent<TouchInput>();
-        foreach (FieldInfo f in typeof(TouchInput).GetFields().Where(f => f.FieldType == typeof(TouchButton)))
+        var touch = new GameObject("Touch").AddComponent<TouchInput>();
+        foreach (var f in typeof(TouchInput).GetFields().Where(f => f.FieldType == typeof(TouchButton)))
             f.SetValue(touch, new GameObject(f.Name).AddComponent<TouchButton>());
-        GameObject pad = new GameObject("Joystick", typeof(Image));
+        var pad = new GameObject("Joystick", typeof(Image));
         ((RectTransform)pad.transform).sizeDelta = new Vector2(100, 100);
-        Child(pad, "Knob").AddComponent<Image>();
+        Add<Image>(pad, "Knob");
         touch.joystick = pad.AddComponent<TouchJoystick>();
         return touch;
-    }
-
-    static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(console); }
-        return log.ToString();
     }
 
     [Fact]
     public void TouchControlsReachRewiredPlayer0()
     {
-        TouchInput touch = Touch();
+        var touch = Touch();
         Player player = ReInput.players.GetPlayer(0);
         string[] actions = { "Jump", "Attack", "Special", "Next", "Prev", "Item" };
         TouchButton[] buttons = { touch.jump, touch.atack, touch.special, touch.next, touch.prev, touch.item };
         ReInput.isReady = false;
-        buttons[0].OnPointerDown(pointer);
-        EngineLoop.RunFrame(1 / 60f);
+        buttons[0].OnPointerDown(At(0, 0));
+        Frames();
         Assert.False(player.GetButton("Jump"));
         ReInput.isReady = true;
         for (int i = 0; i < buttons.Length; i++)
         {
-            buttons[i].OnPointerDown(pointer);
-            EngineLoop.RunFrame(1 / 60f);
+            buttons[i].OnPointerDown(At(0, 0));
+            Frames();
             Assert.Equal(new[] { actions[i] }, actions.Where(player.GetButton));
-            buttons[i].OnPointerUp(pointer);
+            buttons[i].OnPointerUp(At(0, 0));
             Assert.False(buttons[i].isPressed);
         }
         touch.joystick.OnPointerDown(At(75, 25));
         touch.joystick.OnDrag(At(75, 25));
-        EngineLoop.RunFrame(1 / 60f);
+        Frames();
         Assert.True(player.GetAxis("Horizontal") == 0.5f && player.GetAxis("Vertical") == -0.5f && !player.GetButton("Item"));
         touch.joystick.OnPointerUp(At(75, 25));
-        EngineLoop.RunFrame(1 / 60f);
+        Frames();
         Assert.True(player.GetAxis("Horizontal") == 0 && player.GetAxis("Vertical") == 0);
     }
 
@@ -74,7 +61,7 @@ public class ControlsTests : EngineTest
     public void JoystickClampsToUnitCircleAndMovesItsKnob()
     {
         TouchJoystick pad = Touch().joystick;
-        RectTransform knob = (RectTransform)pad.transform.GetChild(0);
+        var knob = (RectTransform)pad.transform.GetChild(0);
         pad.OnDrag(At(100, 100));
         Assert.Equal(0.7071f, pad.GetHorizontal(), 3);
         Assert.Equal(0.7071f, pad.GetVertical(), 3);
@@ -89,13 +76,13 @@ public class ControlsTests : EngineTest
     public void MenuReadsTheRewiredPlayerOfControlsPlayer1()
     {
         new GameObject("Menu").AddComponent<MenuManager>();
-        EngineLoop.RunFrame(1 / 60f);
+        Frames();
         Controls.Player1 = Controls.Players.pad1;
-        ReInput.controllers.GetCustomController(0).SetButtonValue("Select", true);
-        EngineLoop.RunFrame(1 / 60f);
+        Pad.SetButtonValue("Select", true);
+        Frames();
         Assert.NotEqual("Medieval01", SceneManager.GetActiveScene().name);
         ReInput.controllers.GetCustomController(2).SetButtonValue("Select", true);
-        EngineLoop.RunFrame(1 / 60f);
+        Frames();
         Assert.Equal("Medieval01", SceneManager.GetActiveScene().name);
     }
 
@@ -120,27 +107,22 @@ public class ControlsTests : EngineTest
     [Fact]
     public void PoolClampsFillsOnFirstReadAndOperatorsChangeIt()
     {
-        Pool hp = new Pool(100, 10);
+        var hp = new Pool(100, 10);
         Assert.Same(hp, hp - 30);
         Assert.Equal(70, hp.Amount);
-        hp *= 2;
-        Assert.Equal(100, hp.Amount);
-        hp /= 20;
-        Assert.Equal(10, hp.Amount);
+        Assert.Equal(100, (hp *= 2).Amount);
+        Assert.Equal(10, (hp /= 20).Amount);
         Assert.True(hp == 10 && hp != 9 && hp < 11 && hp <= 10 && hp > 9 && hp >= 10);
         Assert.Equal(10, (int)(hp + 0.9f));
         Assert.True((bool)hp && !(bool)(Pool)null);
-
-        Pool fromInspector = new Pool { max = 40 };
-        fromInspector -= 15;
-        Assert.Equal(25, (float)fromInspector);
+        Assert.Equal(25, (float)(new Pool { max = 40 } - 15));
     }
 
     [Fact]
     public void PoolRegensPerSecondForcedEvenWhenDisabled()
     {
-        EngineLoop.RunFrame(0.5f);
-        Pool rp = new Pool(100, 0, 10);
+        Frames(1, 0.5f);
+        var rp = new Pool(100, 0, 10);
         rp.makeZero();
         rp.update();
         Assert.Equal(5, rp.Amount);
@@ -154,20 +136,18 @@ public class ControlsTests : EngineTest
     [Fact]
     public void PoolMakeMinMaxZeroAndItsState()
     {
-        Pool hp = new Pool(200, 20);
+        var hp = new Pool(200, 20);
         hp.makeMin();
         Assert.Equal(200, hp.Amount);
         hp.makeMin();
         Assert.True(hp.Amount == 20 && hp.Percent == 0 && !hp.isEmpty && !hp.isFull);
-        hp += 90;
-        Assert.Equal(0.5f, hp.Percent, 4);
+        Assert.Equal(0.5f, (hp += 90).Percent, 4);
         hp.makeMax();
         Assert.True(hp.isFull && hp.Percent == 1);
         hp.makeZero();
         hp.makeMin();
         Assert.True(hp.Amount == 0 && hp.min == 0 && hp.isEmpty);
-
-        Pool fresh = new Pool(30);
+        var fresh = new Pool(30);
         fresh.makeZero();
         Assert.Equal(0, fresh.Amount);
     }
@@ -178,8 +158,8 @@ public class ControlsTests : EngineTest
         var table = new MultiKeyDictionary<string, int, float>();
         Assert.False(table.ContainsKey("a", 1));
         Assert.Empty(table);
-        table["a"][1] = 2f;
-        Assert.True(table.ContainsKey("a", 1) && !table.ContainsKey("a", 2) && table["a"][1] == 2f);
+        table["a"][1] = 2;
+        Assert.True(table.ContainsKey("a", 1) && !table.ContainsKey("a", 2) && table["a"][1] == 2);
         Assert.True(table["b"].Count == 0 && table.Count == 2);
         Assert.Throws<KeyNotFoundException>(() => ((Dictionary<string, Dictionary<int, float>>)table)["c"]);
     }
@@ -187,11 +167,11 @@ public class ControlsTests : EngineTest
     [Fact]
     public void TestIXIMenuEntriesNameItsMethods()
     {
-        testIXI ixi = new GameObject("IXI").AddComponent<testIXI>();
+        var ixi = new GameObject("IXI").AddComponent<testIXI>();
         MethodInfo Method(string name) => typeof(testIXI).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-        ContextMenuItemAttribute[] items = typeof(testIXI).GetField("playerBiography").GetCustomAttributes<ContextMenuItemAttribute>().ToArray();
+        var items = typeof(testIXI).GetField("playerBiography").GetCustomAttributes<ContextMenuItemAttribute>().ToArray();
         Assert.Equal(2, items.Length);
-        foreach (ContextMenuItemAttribute item in items)
+        foreach (var item in items)
         {
             ixi.playerBiography = "Born at night";
             Method(item.function).Invoke(ixi, null);

@@ -1,13 +1,12 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static DialogSystem;
+using static Prefabs;
 
 public class DialogTests : EngineTest
 {
-    const float dt = 0.125f;
     readonly DialogSystem dialogs;
     readonly Text message;
     readonly MindPlayer player1;
@@ -16,79 +15,40 @@ public class DialogTests : EngineTest
     {
         HeroSelect.loadHeroes();
         OnTriggerWin.LastTriggerPlayer = null;
-        GameObject root = new GameObject("Dialogs");
+        GameObject root = Child(null, "Dialogs"), left = Child(root, "Left"), right = Child(root, "Right");
         root.SetActive(false);
         dialogs = root.AddComponent<DialogSystem>();
-        Transform left = Part<Transform>("Left", root.transform), right = Part<Transform>("Right", root.transform);
-        dialogs.leftImage = Part<Image>("LeftImage", left);
-        dialogs.rightImage = Part<Image>("RightImage", right);
-        dialogs.leftNameText = Part<Text>("LeftName", left);
-        dialogs.leftText = Part<Text>("LeftText", left);
-        dialogs.rightNameText = Part<Text>("RightName", right);
-        dialogs.rightText = Part<Text>("RightText", right);
-        dialogs.werewolfTexture = S("wolf");
-        dialogs.vampireTexture = S("vamp");
-        dialogs.sageTexture = S("sage");
-        dialogs.folkTexture = S("folk");
-        dialogs.furriousTexture = S("furr");
-        dialogs.abbadoremTexture = S("abba");
-        dialogs.broTexture = S("bro");
-        dialogs.wifeTexture = S("wife");
-        dialogs.ghostTexture = S("ghost");
-        dialogs.thugTexture = S("thug");
-        dialogs.alfa = 255;
-        dialogs.fadingTime = 0.25f;
-        dialogs.timeForOneLetter = 0.25f;
-        dialogs.extraTime = 0.5f;
+        (dialogs.leftImage, dialogs.leftNameText, dialogs.leftText) = (Add<Image>(left, "Image"), Add<Text>(left, "Name"), Add<Text>(left, "Text"));
+        (dialogs.rightImage, dialogs.rightNameText, dialogs.rightText) = (Add<Image>(right, "Image"), Add<Text>(right, "Name"), Add<Text>(right, "Text"));
+        foreach (string face in "werewolf vampire sage folk furrious abbadorem bro wife ghost thug".Split())
+            Set(dialogs, face + "Texture", new Sprite { name = face });
+        (dialogs.alfa, dialogs.fadingTime, dialogs.timeForOneLetter, dialogs.extraTime) = (255, 0.25f, 0.25f, 0.5f);
         root.SetActive(true);
         message = new GameObject("Message").AddComponent<MessageGUI>().GetComponent<Text>();
         player1 = new GameObject("Player1").AddComponent<MindPlayer>();
-        EngineLoop.RunFrame(dt);
+        Run();
     }
 
-    static T Part<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        T part = typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-        go.transform.SetParent(parent);
-        return part;
-    }
-
-    static Sprite S(string name)
-    {
-        return new Sprite { name = name };
-    }
-
-    static MindPlayer Player2()
-    {
-        MindPlayer mind = new GameObject("Player2").AddComponent<MindPlayer>();
-        mind.playerID = 1;
-        EngineLoop.RunFrame(dt);
-        return mind;
-    }
+    static void Run(int n = 1) => Frames(n, 0.125f);
 
     string Shown()
     {
-        bool right = dialogs.rightVisible;
-        Image image = right ? dialogs.rightImage : dialogs.leftImage;
-        return (right ? "R " : "L ") + (image.sprite ? image.sprite.name : "-") + " " +
-            (right ? dialogs.rightNameText : dialogs.leftNameText).text + ":" + (right ? dialogs.rightText : dialogs.leftText).text;
+        bool r = dialogs.rightVisible;
+        Sprite face = (r ? dialogs.rightImage : dialogs.leftImage).sprite;
+        return (r ? "R " : "L ") + (face ? face.name : "-") + " " + (r ? dialogs.rightNameText : dialogs.leftNameText).text + ":" + (r ? dialogs.rightText : dialogs.leftText).text;
     }
 
-    /// <summary>
-    /// Runs the queued dialog to its end, skipping each line once it has started (after the
-    /// portraits have faded out).
-    /// </summary>
+    /// <summary>Runs the queued dialog to its end, skipping each line once it has started.</summary>
     List<string> PlayAll()
     {
         List<string> said = new List<string>();
-        EngineLoop.RunFrames(3, dt);
-        while (DialogSystem.dialogActive())
+        Run(3);
+        while (dialogActive())
         {
-            DialogSystem.Skip();
-            EngineLoop.RunFrame(dt);
+            Skip();
+            Run();
             said.Add(Shown());
-            DialogSystem.Skip();
+            Skip();
         }
         return said;
     }
@@ -97,132 +57,116 @@ public class DialogTests : EngineTest
     public void StageDialogTypesOutAndSkips()
     {
         StageController.SetDialog(1, 1);
-        EngineLoop.RunFrame(dt);
-        Assert.Equal("L wolf Wolfram:", Shown());
-        EngineLoop.RunFrame(dt);
-        Assert.Equal("O", dialogs.leftText.text);
-        EngineLoop.RunFrame(dt);
-        Assert.Equal("O", dialogs.leftText.text);
-        EngineLoop.RunFrame(dt);
-        Assert.Equal("On", dialogs.leftText.text);
-        Assert.Equal(1f, dialogs.leftImage.color.a);
-        Assert.Equal(0f, dialogs.rightImage.color.a);
+        Run();
+        Assert.Equal("L werewolf Wolfram:", Shown());
+        string Typed() { Run(); return dialogs.leftText.text; }
+        Assert.Equal(new[] { "O", "O", "On" }, new[] { Typed(), Typed(), Typed() });
+        Assert.Equal((1f, 0f), (dialogs.leftImage.color.a, dialogs.rightImage.color.a));
 
-        DialogSystem.Skip();
-        EngineLoop.RunFrame(dt);
+        Skip();
+        Run();
         Assert.Equal("One imp less.", dialogs.leftText.text);
-        DialogSystem.Skip();
-        EngineLoop.RunFrames(2, dt);
+        Skip();
+        Run(2);
         Assert.Equal("R sage Sage:T", Shown());
-        Assert.Equal(0f, dialogs.leftImage.color.a);
-        Assert.Equal(1f, dialogs.rightImage.color.a);
+        Assert.Equal((0f, 1f), (dialogs.leftImage.color.a, dialogs.rightImage.color.a));
 
-        DialogSystem.Skip();
-        DialogSystem.Skip();
-        Assert.False(DialogSystem.dialogActive());
-        EngineLoop.RunFrame(dt);
+        Skip();
+        Skip();
+        Assert.False(dialogActive());
+        Run();
         Assert.Equal("", message.text);
     }
 
     [Fact]
     public void EachSpeakerHasItsSidePortraitAndName()
     {
-        string[] speakers = { "HERO", "SAGE", "FOLK", "FURR", "ABBA", "BRO", "WIFE", "GHOST", "THUG" };
-        DialogSystem.setDialog(Array.ConvertAll(speakers, s => s + ":x"), HeroSelect.heroList[1]);
-        Assert.Equal(new[] { "L vamp Drake:x", "R sage Sage:x", "R folk Villager:x", "R furr Furrious:x",
-            "R abba Abbaderon:x", "R bro Vampire Brother:x", "R wife Vampire Wife:x", "R ghost Abbaderon:x",
+        setDialog("HERO:x SAGE:x FOLK:x FURR:x ABBA:x BRO:x WIFE:x GHOST:x THUG:x".Split(), HeroSelect.heroList[1]);
+        Assert.Equal(new[] { "L vampire Drake:x", "R sage Sage:x", "R folk Villager:x", "R furrious Furrious:x",
+            "R abbadorem Abbaderon:x", "R bro Vampire Brother:x", "R wife Vampire Wife:x", "R ghost Abbaderon:x",
             "R thug Thug:x" }, PlayAll());
     }
 
     [Fact]
     public void LineLastsItsLettersPlusExtraTimeThenWaitsForTheFade()
     {
-        DialogSystem.setDialog(new[] { "SAGE:Hello", "FOLK:Yes" });
+        setDialog(new[] { "SAGE:Hello", "FOLK:Yes" });
         Assert.Equal(Language.get().pressToSkip, message.text);
-        EngineLoop.RunFrames(14, dt);
+        Run(14);
         Assert.Equal("Hello", dialogs.rightText.text);
-        EngineLoop.RunFrames(2, dt);
+        Run(2);
         Assert.Equal("Sage", dialogs.rightNameText.text);
-        EngineLoop.RunFrame(dt);
+        Run();
         Assert.Equal("Villager", dialogs.rightNameText.text);
 
-        EngineLoop.RunFrames(9, dt);
-        Assert.True(DialogSystem.dialogActive());
-        Assert.Equal(Language.get().pressToSkip, message.text);
-        EngineLoop.RunFrame(dt);
-        Assert.False(DialogSystem.dialogActive());
-        Assert.Equal("", message.text);
+        Run(9);
+        Assert.Equal((true, Language.get().pressToSkip), (dialogActive(), message.text));
+        Run();
+        Assert.Equal((false, ""), (dialogActive(), message.text));
     }
 
     [Fact]
     public void ExclusiveLinesPlayOnlyForTheirMonsterAndTagsBecomeNames()
     {
+        string walk = "R sage Sage:Imps have crossed into the village. Walk on and see.";
         StageController.SetDialog(1, 0);
-        Assert.Equal(new[] { "R sage Sage:At last you wake, Wolfram.", "L wolf Wolfram:My head is heavy. Is the moon up yet?",
-            "R sage Sage:Imps have crossed into the village. Walk on and see." }, PlayAll());
+        Assert.Equal(new[] { "R sage Sage:At last you wake, Wolfram.", "L werewolf Wolfram:My head is heavy. Is the moon up yet?", walk }, PlayAll());
+        setDialog(Language.get().dialogs[1][0], HeroSelect.heroList[1]);
+        Assert.Equal(new[] { "R sage Sage:At last you wake, Drake.", "L vampire Drake:The sun still burns. Why wake me now?", walk }, PlayAll());
 
-        DialogSystem.setDialog(Language.get().dialogs[1][0], HeroSelect.heroList[1]);
-        Assert.Equal(new[] { "R sage Sage:At last you wake, Drake.", "L vamp Drake:The sun still burns. Why wake me now?",
-            "R sage Sage:Imps have crossed into the village. Walk on and see." }, PlayAll());
-
-        DialogSystem.setDialog(new[] { "HERO:<SAGE> and <hero>", "VAMP_HERO:a", "VAMP_SAGE:b" });
-        Assert.Equal(new[] { "L wolf Wolfram:Sage and Wolfram" }, PlayAll());
-        EngineLoop.RunFrame(dt);
+        setDialog(new[] { "HERO:<SAGE> and <hero>", "VAMP_HERO:a", "VAMP_SAGE:b" });
+        Assert.Equal(new[] { "L werewolf Wolfram:Sage and Wolfram" }, PlayAll());
+        Run();
         Assert.Equal("", message.text);
     }
 
     [Fact]
     public void WithoutMindLastTriggerPlayerElsePlayer1ElsePlayer2()
     {
-        MindPlayer player2 = Player2();
-        DialogSystem.setDialog(new[] { "HERO:<hero>" }, (MindPlayer)null);
-        Assert.Equal(new[] { "L wolf Wolfram:Wolfram" }, PlayAll());
+        var player2 = new GameObject("Player2").AddComponent<MindPlayer>();
+        player2.playerID = 1;
+        Run();
+        string[] hero = { "HERO:<hero>" }, wolfram = { "L werewolf Wolfram:Wolfram" };
+        setDialog(hero, (MindPlayer)null);
+        Assert.Equal(wolfram, PlayAll());
 
         OnTriggerWin.LastTriggerPlayer = player2;
         StageController.SetDialog(1, 5);
-        Assert.Equal(new[] { "L vamp Drake:The crystal is gone. Back to the surface." }, PlayAll());
-        DialogSystem.setDialog(new[] { "HERO:<hero>" }, player1);
-        Assert.Equal(new[] { "L wolf Wolfram:Wolfram" }, PlayAll());
+        Assert.Equal(new[] { "L vampire Drake:The crystal is gone. Back to the surface." }, PlayAll());
+        setDialog(hero, player1);
+        Assert.Equal(wolfram, PlayAll());
 
         OnTriggerWin.LastTriggerPlayer = null;
         UnityEngine.Object.DestroyImmediate(player1.gameObject);
-        DialogSystem.setDialog(new[] { "HERO:<hero>" });
-        Assert.Equal(new[] { "L vamp Drake:Drake" }, PlayAll());
+        setDialog(hero);
+        Assert.Equal(new[] { "L vampire Drake:Drake" }, PlayAll());
     }
 
     [Fact]
     public void NullEmptiesTheQueueClearingReplacesItElseLinesAppend()
     {
-        DialogSystem.setDialog(new[] { "SAGE:a", "SAGE:b" });
-        EngineLoop.RunFrame(dt);
-        DialogSystem.setDialog(new[] { "FOLK:c" });
+        string[] ab = { "SAGE:a", "SAGE:b" }, c = { "FOLK:c" };
+        setDialog(ab);
+        Run();
+        setDialog(c);
         Assert.Equal(new[] { "R sage Sage:b", "R folk Villager:c" }, PlayAll());
-
-        DialogSystem.setDialog(new[] { "SAGE:a", "SAGE:b" });
-        EngineLoop.RunFrame(dt);
-        DialogSystem.setDialog(new[] { "FOLK:c" }, shouldClearOldDialog: true);
+        setDialog(ab);
+        Run();
+        setDialog(c, shouldClearOldDialog: true);
         Assert.Equal(new[] { "R folk Villager:c" }, PlayAll());
-
-        DialogSystem.setDialog(new[] { "SAGE:a", "SAGE:b" });
-        EngineLoop.RunFrame(dt);
-        DialogSystem.setDialog(null);
-        EngineLoop.RunFrame(dt);
-        Assert.False(DialogSystem.dialogActive());
-        Assert.Equal("", message.text);
+        setDialog(ab);
+        Run();
+        setDialog(null);
+        Run();
+        Assert.Equal((false, ""), (dialogActive(), message.text));
     }
 
     [Fact]
     public void MissingStageDialogIsLoggedNotThrown()
     {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        StageController.SetDialog(1, 99);
-        StageController.SetDialog(99, 0);
-        Console.SetOut(console);
-        Assert.Contains("[Error] Dialog [1][99] is missing", log.ToString());
-        Assert.Contains("[Error] Dialog [99][0] is missing", log.ToString());
-        Assert.False(DialogSystem.dialogActive());
-        Assert.Equal("", message.text);
+        string log = Logged(() => { StageController.SetDialog(1, 99); StageController.SetDialog(99, 0); });
+        Assert.Contains("[Error] Dialog [1][99] is missing", log);
+        Assert.Contains("[Error] Dialog [99][0] is missing", log);
+        Assert.Equal((false, ""), (dialogActive(), message.text));
     }
 }

@@ -1,375 +1,297 @@
-using Rewired;
 using UnityEngine;
 using Xunit;
 using static AnimatorPingCode;
+using static Prefabs;
+using static Talents.Names;
 
-/// <summary>
-/// The werewolf from its prefab, driven by player 0's input and the animation events of its clips.
-/// </summary>
 public class WerewolfTests : EngineTest
 {
     public WerewolfTests() => HeroSelect.loadHeroes();
 
-    static CustomController Pad => ReInput.controllers.GetCustomController(0);
-
-    static void Frames(int n = 1) => EngineLoop.RunFrames(n);
-
-    static void Axes(float h, float v)
+    /// <summary>Without drag, a rigidbody keeps the speed it is given.</summary>
+    static T Free<T>(GameObject prefab, float x, float y = 0)
     {
-        Pad.SetAxisValue("Horizontal", h);
-        Pad.SetAxisValue("Vertical", v);
+        var go = Spawn(prefab, x, y);
+        go.GetComponent<Rigidbody2D>().drag = 0;
+        return go.GetComponent<T>();
     }
 
-    // Without drag, a rigidbody keeps the speed it is given.
-    static GameObject Spawn(GameObject prefab, float x, float y = 0f)
+    /// <summary>Set talents first: the hero reads them when it spawns.</summary>
+    static BodyWerewolf Wolf(float x = 0, float rp = 0)
     {
-        GameObject go = Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
-        if (go.GetComponent<Rigidbody2D>()) go.GetComponent<Rigidbody2D>().drag = 0f;
-        return go;
-    }
-
-    /// <summary>
-    /// A werewolf after its first frame; talents are set before, as the saved hero has them.
-    /// </summary>
-    static BodyWerewolf Wolf(float x = 0f, float rp = 0f)
-    {
-        BodyWerewolf wolf = Spawn(Prefabs.Werewolf(), x).GetComponent<BodyWerewolf>();
+        var w = Free<BodyWerewolf>(Werewolf(), x);
         Frames();
-        wolf.RP += rp;
-        return wolf;
+        w.RP += rp;
+        return w;
     }
 
-    static BodyEnemy Imp(float x, float y = 0f, float hp = 100f, bool frozen = false)
+    static BodyEnemy Imp(float x, float y = 0, float hp = 100, bool frozen = false)
     {
-        BodyEnemy imp = Spawn(Prefabs.Enemy<BodyEnemy>("Imp", StageInfo.Enemy.imp, hp).gameObject, x, y).GetComponent<BodyEnemy>();
+        var imp = Free<BodyEnemy>(Enemy<BodyEnemy>("Imp", StageInfo.Enemy.imp, hp).gameObject, x, y);
         if (frozen) imp.rigidbody.constraints = RigidbodyConstraints2D.FreezeAll;
         return imp;
     }
-
-    static void Talent(Talents.Names name, int level) => HeroSelect.heroList[0].talents[(int)name] = level;
-
-    static void Press(string button)
-    {
-        Pad.SetButtonValue(button, true);
-        Frames();
-        Pad.SetButtonValue(button, false);
-        Frames();
-    }
-
-    /// <summary>
-    /// Taps the direction twice and presses Special while it is held.
-    /// </summary>
-    static void DoubleTap(string axis, float value)
-    {
-        Pad.SetAxisValue(axis, value);
-        Frames();
-        Pad.SetAxisValue(axis, 0f);
-        Frames();
-        Pad.SetAxisValue(axis, value);
-        Press("Special");
-        Pad.SetAxisValue(axis, 0f);
-    }
-
-    static void Ping(Body body, params AnimatorPingCode[] codes) => System.Array.ForEach(codes, body.pingFromAnimator);
 
     static WolfCircleHeadRoot Circle() => Object.FindObjectOfType<WolfCircleHeadRoot>();
 
     [Fact]
     public void AttackFromInputHitsAnEnemyOnce()
     {
-        BodyWerewolf wolf = Wolf();
-        BodyEnemy imp = Imp(1.5f, 0f, 30f);
+        var w = Wolf();
+        BodyEnemy imp = Imp(1.5f, 0, 30);
         Press("Attack");
-        Assert.True(wolf.animator.IsTriggerSet("Attack"));
-        Assert.Equal(20f, imp.HP.Amount);
-        Assert.Equal(new Vector2(2f, 1f), imp.rigidbody.velocity);
-        Assert.InRange(wolf.RP.Amount, 0.9f, 1f);
+        AssertTriggered(w, "Attack");
+        Assert.Equal((20, new Vector2(2, 1)), (imp.HP.Amount, imp.rigidbody.velocity));
+        Assert.InRange(w.RP.Amount, 0.9f, 1);
         Frames(5);
-        Assert.Equal(20f, imp.HP.Amount);
+        Assert.Equal(20, imp.HP.Amount);
     }
 
     [Fact]
     public void AttacksPickTheirMoveAndRageComesFromTheFirstBodyOnly()
     {
-        BodyWerewolf wolf = Wolf();
-        Axes(0f, -1f);
+        var w = Wolf();
+        Axes(0, -1);
         Press("Attack");
-        Assert.True(wolf.animator.IsTriggerSet("Dash Down"));
-        Ping(wolf, resetTriggers);
-        GameObject ground = new GameObject("Ground");
-        ground.layer = Layers.Ground;
-        Prefabs.Box(ground, 100f, 1f).transform.position = new Vector3(0f, -1.4f, 0f);
+        AssertTriggered(w, "Dash Down");
+        Ping(w, resetTriggers);
+        Floor(new Vector3(0, -1.4f), 100);
         Frames();
         Press("Attack");
-        Assert.False(wolf.animator.IsTriggerSet("Dash Down"));
-        foreach (var (h, v, move) in new[] { (0f, -1f, "Dash Down"), (1f, 0f, "Dash Forward"), (0f, 1f, "Dash Up"), (0f, 0f, "Spin") })
+        Assert.False(w.animator.IsTriggerSet("Dash Down"));
+        foreach (var (h, v, move) in new[] { (0, -1, "Dash Down"), (1, 0, "Dash Forward"), (0, 1, "Dash Up"), (0, 0, "Spin") })
         {
-            Ping(wolf, idle);
+            Ping(w, idle);
             Axes(h, v);
-            Pad.SetButtonValue("Attack", true);
-            Frames(25);
-            Pad.SetButtonValue("Attack", false);
-            Frames();
-            Assert.True(wolf.animator.IsTriggerSet(move), move);
+            Hold("Attack", 25);
+            AssertTriggered(w, move);
         }
 
-        Talent(Talents.Names.CallOfFury, 1);
-        wolf.rageGenerationPerDMG = 5f;
-        Vector3 at = wolf.hitBox.position;
+        Talent(CallOfFury, 1);
+        w.rageGenerationPerDMG = 5;
+        Vector3 at = w.hitBox.position;
         BodyEnemy a = Imp(at.x, at.y), b = Imp(at.x + 0.3f, at.y);
-        Ping(wolf, idle);
+        Ping(w, idle);
         Press("Attack");
-        Assert.Equal(new[] { 90f, 90f }, new[] { a.HP.Amount, b.HP.Amount });
-        Assert.InRange(wolf.RP.Amount, 6.9f, 7f);
-        Ping(wolf, idle);
-        wolf.RP += 50f;
+        Assert.Equal((90, 90), (a.HP.Amount, b.HP.Amount));
+        Assert.InRange(w.RP.Amount, 6.9f, 7);
+        Ping(w, idle);
+        w.RP += 50;
         Press("Special");
-        Assert.Equal(AttackState.special, wolf.attackState);
-        Assert.Equal(70f, a.HP.Amount);
-        Assert.InRange(wolf.RP.Amount, 56.9f, 57f);
+        Assert.Equal((AttackState.special, 70), (w.attackState, a.HP.Amount));
+        Assert.InRange(w.RP.Amount, 56.9f, 57);
     }
 
     [Fact]
     public void LoneWolfMakesSurvivorsBleedRefreshedNotStacked()
     {
-        Talent(Talents.Names.LoneWolf, 2);
-        BodyWerewolf wolf = Wolf();
-        BodyEnemy imp = Imp(1.5f, 0f, 100f, true);
+        Talent(LoneWolf, 2);
+        var w = Wolf();
+        BodyEnemy imp = Imp(1.5f, 0, 100, true);
         Press("Attack");
-        Assert.Same(wolf, imp.GetComponentInChildren<BleedingDebuff>().damageDealer);
+        Assert.Same(w, imp.GetComponentInChildren<BleedingDebuff>().damageDealer);
         Frames(65);
-        Assert.Equal(80f, imp.HP.Amount);
-        Ping(wolf, idle);
+        Assert.Equal(78.5f, imp.HP.Amount);
+        Ping(w, idle);
         Press("Attack");
         Assert.Single(imp.GetComponentsInChildren<BleedingDebuff>());
         Frames(200);
-        Assert.Equal(40f, imp.HP.Amount);
-        Assert.Null(imp.GetComponentInChildren<BleedingDebuff>());
+        Assert.Equal((37, null), (imp.HP.Amount, imp.GetComponentInChildren<BleedingDebuff>()));
 
-        Talent(Talents.Names.LoneWolf, 1);
-        Ping(wolf, idle);
+        Talent(LoneWolf, 1);
+        Ping(w, idle);
         Press("Attack");
-        Assert.Equal(30f, imp.HP.Amount);
-        Assert.Null(imp.GetComponentInChildren<BleedingDebuff>());
+        Assert.Equal((26, null), (imp.HP.Amount, imp.GetComponentInChildren<BleedingDebuff>()));
     }
 
     [Fact]
     public void WolfHeadsArePaidPerShotOnlyWhenOneFlies()
     {
-        Talent(Talents.Names.ChildOfTheMoon, 2);
-        BodyWerewolf wolf = Wolf(0f, 100f);
-        BodyEnemy imp = Imp(6f);
-        Pooler pool = new GameObject("Heads").AddComponent<Pooler>();
-        pool.prefab = wolf.wolfHeadPrefab;
-        pool.size = 1;
+        Talent(ChildOfTheMoon, 2);
+        var w = Wolf(0, 100);
+        BodyEnemy imp = Imp(6);
+        var pool = new GameObject("Heads").AddComponent<Pooler>();
+        (pool.prefab, pool.size) = (w.wolfHeadPrefab, 1);
         Press("Special");
-        Ping(wolf, shoot1);
-        Rigidbody2D head = pool.GetComponentInChildren<Rigidbody2D>();
-        Assert.Equal(new Vector2(10f, 0f), head.velocity);
-        Ping(wolf, shoot2);
-        Assert.InRange(wolf.RP.Amount, 79.9f, 80f);
+        Ping(w, shoot1);
+        var head = pool.GetComponentInChildren<Rigidbody2D>();
+        Assert.Equal(new Vector2(10, 0), head.velocity);
+        Ping(w, shoot2);
+        Assert.InRange(w.RP.Amount, 79.9f, 80);
         Frames(40);
-        Assert.Equal(76f, imp.HP.Amount, 3);
+        Assert.Equal(76, imp.HP.Amount, 3);
         Assert.False(head.gameObject.activeSelf);
 
-        Axes(0f, 1f);
+        Axes(0, 1);
         Frames();
-        Ping(wolf, shoot2);
-        Assert.Equal(new Vector2(8f, 8f), head.velocity);
+        Ping(w, shoot2);
+        Assert.Equal(new Vector2(8, 8), head.velocity);
         head.gameObject.SetActive(false);
-        Axes(-1f, -1f);
+        Axes(-1, -1);
         Frames();
-        Ping(wolf, shoot3);
-        Assert.Equal(new Vector2(-9f, -5f), head.velocity);
+        Ping(w, shoot3);
+        Assert.Equal(new Vector2(-9, -5), head.velocity);
         head.gameObject.SetActive(false);
-        wolf.RP -= 30f;
-        float rp = wolf.RP.Amount;
-        Ping(wolf, shoot1);
-        Assert.False(head.gameObject.activeSelf);
-        Assert.Equal(rp, wolf.RP.Amount);
+        w.RP -= 30;
+        float rp = w.RP.Amount;
+        Ping(w, shoot1);
+        Assert.Equal((false, rp), (head.gameObject.activeSelf, w.RP.Amount));
     }
 
     [Fact]
     public void WolfCircleHitsDrainsRageAndEndsOnDoubleUpOrEmptyRage()
     {
-        BodyWerewolf wolf = Wolf(0f, 100f);
-        BodyEnemy imp = Imp(0f, 3f);
-        DoubleTap("Vertical", 1f);
-        Assert.True(wolf.animator.IsTriggerSet("Wolf Circle"));
-        Ping(wolf, special1, idle);
-        WolfCircleHeadRoot circle = Circle();
+        var w = Wolf(0, 100);
+        BodyEnemy imp = Imp(0, 3);
+        DoubleTap("Vertical", 1);
+        AssertTriggered(w, "Wolf Circle");
+        Ping(w, special1, idle);
+        var circle = Circle();
         Assert.Equal(4, circle.GetComponentsInChildren<WolfCircleHead>().Length);
-        Assert.InRange(wolf.RP.Amount, 69.9f, 70f);
+        Assert.InRange(w.RP.Amount, 69.9f, 70);
         Frames(20);
-        Assert.Equal(80f, imp.HP.Amount);
-        Assert.Equal(new Vector2(2f, 1f), imp.rigidbody.velocity);
-        DoubleTap("Vertical", 1f);
+        Assert.Equal((80, new Vector2(2, 1)), (imp.HP.Amount, imp.rigidbody.velocity));
+        DoubleTap("Vertical", 1);
         Assert.True(circle);
-        Assert.InRange(wolf.RP.Amount, 69.4f, 69.6f);
+        Assert.InRange(w.RP.Amount, 69.4f, 69.6f);
         Frames(30);
-        Assert.InRange(wolf.RP.Amount, 63.5f, 65.5f);
-        WolfCircleHead head = circle.GetComponentInChildren<WolfCircleHead>();
-        DoubleTap("Vertical", 1f);
-        Assert.False(circle);
-        Assert.False(head.GetComponent<Collider2D>().enabled);
-        wolf.animator.ResetTrigger("Wolf Circle");
-        DoubleTap("Vertical", 1f);
-        Assert.False(wolf.animator.IsTriggerSet("Wolf Circle"));
+        Assert.InRange(w.RP.Amount, 63.5f, 65.5f);
+        var head = circle.GetComponentInChildren<WolfCircleHead>();
+        DoubleTap("Vertical", 1);
+        Assert.False(circle || head.GetComponent<Collider2D>().enabled);
+        w.animator.ResetTrigger("Wolf Circle");
+        DoubleTap("Vertical", 1);
+        Assert.False(w.animator.IsTriggerSet("Wolf Circle"));
         Frames(60);
         Assert.False(head);
 
-        DoubleTap("Vertical", 1f);
-        Ping(wolf, special1);
-        wolf.RP -= wolf.RP.Amount - 3f;
+        DoubleTap("Vertical", 1);
+        Ping(w, special1);
+        w.RP -= w.RP.Amount - 3;
         Frames(60);
-        Assert.False(Circle());
-        Assert.Equal(0f, wolf.RP.Amount);
+        Assert.Equal((null, 0), (Circle(), w.RP.Amount));
     }
 
     [Fact]
     public void VulcanShootsTwentySmallHeadsAndDashEndsOnIdle()
     {
-        BodyWerewolf wolf = Wolf(0f, 100f);
-        BodyEnemy imp = Imp(0.8f, 3f, 100f, true);
-        DoubleTap("Vertical", -1f);
-        Assert.True(wolf.animator.IsTriggerSet("Wolf Vulcan"));
-        Ping(wolf, special3, idle);
-        Assert.InRange(wolf.RP.Amount, 69.9f, 70f);
+        var w = Wolf(0, 100);
+        BodyEnemy imp = Imp(0.8f, 3, 100, true);
+        DoubleTap("Vertical", -1);
+        AssertTriggered(w, "Wolf Vulcan");
+        Ping(w, special3, idle);
+        Assert.InRange(w.RP.Amount, 69.9f, 70);
         Frames(40);
-        Assert.Equal(100f - 20 * 3f, imp.HP.Amount);
-        wolf.animator.currentStateTag = "vulcan";
-        wolf.animator.ResetTrigger("Wolf Vulcan");
-        DoubleTap("Vertical", -1f);
-        Assert.False(wolf.animator.IsTriggerSet("Wolf Vulcan"));
+        Assert.Equal(100 - 20 * 3, imp.HP.Amount);
+        w.animator.currentStateTag = "vulcan";
+        w.animator.ResetTrigger("Wolf Vulcan");
+        DoubleTap("Vertical", -1);
+        Assert.False(w.animator.IsTriggerSet("Wolf Vulcan"));
 
-        float rp = wolf.RP.Amount;
-        DoubleTap("Horizontal", -1f);
-        Assert.True(wolf.animator.IsTriggerSet("Wolf Dash"));
-        Ping(wolf, special2);
-        Assert.Equal(new Vector2(-12f, 10f), wolf.rigidbody.velocity);
-        Assert.InRange(wolf.RP.Amount, rp - 25.1f, rp - 25f);
-        Assert.False(wolf.colliderTrigger.enabled);
-        Assert.True(wolf.wolfDashParticles.emission.enabled);
-        Ping(wolf, idle);
-        Assert.True(wolf.colliderTrigger.enabled);
-        Assert.False(wolf.wolfDashParticles.emission.enabled);
+        float rp = w.RP.Amount;
+        DoubleTap("Horizontal", -1);
+        AssertTriggered(w, "Wolf Dash");
+        Ping(w, special2);
+        Assert.Equal(new Vector2(-12, 10), w.rigidbody.velocity);
+        Assert.InRange(w.RP.Amount, rp - 25.1f, rp - 25);
+        Assert.Equal((false, true), (w.colliderTrigger.enabled, w.wolfDashParticles.emission.enabled));
+        Ping(w, idle);
+        Assert.Equal((true, false), (w.colliderTrigger.enabled, w.wolfDashParticles.emission.enabled));
     }
 
     [Fact]
     public void RageFallsBackAndHealthRegeneratesWhenLowOrJustHit()
     {
-        BodyWerewolf wolf = Wolf(0f, 50f);
+        var w = Wolf(0, 50);
         Frames(60);
-        Assert.InRange(wolf.RP.Amount, 48.9f, 49.1f);
-        wolf.takeDMG(30f);
+        Assert.InRange(w.RP.Amount, 48.9f, 49.1f);
+        w.takeDMG(30);
         Frames(240);
-        Assert.InRange(wolf.HP.Amount, 75.9f, 76.1f);
-        wolf.HP -= 36f;
+        Assert.InRange(w.HP.Amount, 75.9f, 76.1f);
+        w.HP -= 36;
         Frames(60);
-        Assert.InRange(wolf.HP.Amount, 41.9f, 42.1f);
+        Assert.InRange(w.HP.Amount, 41.9f, 42.1f);
     }
 
     [Fact]
     public void TalentsSetArmorMaximaAndSpeeds()
     {
-        Talent(Talents.Names.ThickHide, 3);
-        Talent(Talents.Names.ChildOfTheMoon, 2);
-        Talent(Talents.Names.BattleFrenzy, 2);
-        Talent(Talents.Names.CallOfFury, 1);
-        BodyWerewolf wolf = Wolf(0f, 100f);
-        Assert.Equal(15, wolf.armor);
-        Assert.Equal(new[] { 160f, 160f, 120f }, new[] { wolf.HP.max, wolf.HP.Amount, wolf.RP.max });
-        Pad.SetAxisValue("Horizontal", 1f);
+        Talent(ThickHide, 3);
+        Talent(ChildOfTheMoon, 2);
+        Talent(BattleFrenzy, 2);
+        Talent(CallOfFury, 1);
+        var w = Wolf(0, 100);
+        Assert.Equal((15, 160, 160, 120), (w.armor, w.HP.max, w.HP.Amount, w.RP.max));
+        Pad.SetAxisValue("Horizontal", 1);
         Frames(60);
-        Assert.InRange(wolf.RP.Amount, 99.2f, 99.3f);
-        Assert.InRange(wolf.animator.GetFloat("Attack Speed"), 1.49f, 1.5f);
-        Assert.InRange(wolf.rigidbody.velocity.x, 7.45f, 7.5f);
-        wolf.takeDMG(20f);
-        Assert.Equal(143f, wolf.HP.Amount);
+        Assert.InRange(w.RP.Amount, 99.2f, 99.3f);
+        Assert.InRange(w.animator.GetFloat("Attack Speed"), 1.49f, 1.5f);
+        Assert.InRange(w.rigidbody.velocity.x, 7.45f, 7.5f);
+        w.takeDMG(20);
+        Assert.Equal(143, w.HP.Amount);
     }
 
     [Fact]
     public void FormFollowsDayOnTheSurfaceAndEndsTheCircle()
     {
-        DayNightCycle clock = new GameObject("Clock").AddComponent<DayNightCycle>();
-        clock.hour = 12f;
-        clock.hoursPerSecond = 0f;
-        BodyWerewolf wolf = Wolf(0f, 100f);
-        Assert.True(wolf.isHuman);
-        Assert.Same(wolf.humanAnimator, wolf.animator.runtimeAnimatorController);
-        Assert.True(wolf.animator.IsTriggerSet("Transform"));
-        clock.hour = 22f;
+        var clock = Clock(12);
+        var w = Wolf(0, 100);
+        Assert.True(w.isHuman && w.animator.IsTriggerSet("Transform") && w.animator.runtimeAnimatorController == w.humanAnimator);
+        clock.hour = 22;
         Frames();
-        Assert.False(wolf.isHuman);
-        Assert.Same(wolf.werewolfAnimator, wolf.animator.runtimeAnimatorController);
+        Assert.True(!w.isHuman && w.animator.runtimeAnimatorController == w.werewolfAnimator);
 
-        DoubleTap("Vertical", 1f);
-        Ping(wolf, special1);
-        wolf.animator.ResetTrigger("Special");
-        clock.hour = 12f;
+        DoubleTap("Vertical", 1);
+        Ping(w, special1);
+        w.animator.ResetTrigger("Special");
+        clock.hour = 12;
         Frames();
-        Assert.True(wolf.isHuman);
-        Assert.False(Circle());
-        Assert.True(wolf.animator.IsTriggerSet("Special"));
-        Assert.Equal(AttackDirection.up, wolf.attackDirection);
+        Assert.True(w.isHuman && !Circle() && w.animator.IsTriggerSet("Special"));
+        Assert.Equal(AttackDirection.up, w.attackDirection);
 
-        wolf.transform.position = new Vector3(0f, -20f, 0f);
-        clock.hour = 22f;
+        w.transform.position = new Vector3(0, -20);
+        clock.hour = 22;
         Frames();
-        Assert.True(wolf.isHuman);
+        Assert.True(w.isHuman);
     }
 
     [Fact]
     public void HumanHidesAsScarecrowAndSendsFolkToTheFarBound()
     {
-        new GameObject("Clock").AddComponent<DayNightCycle>().hoursPerSecond = 0f;
-        GameObject stage = new GameObject("Stage");
-        stage.SetActive(false);
-        StageController.sc = stage.AddComponent<StageController>();
-        StageInfo info = StageController.sc.stageInfo = stage.GetComponent<StageInfo>();
-        info.boundLeft = Prefabs.Child(null, "Left", -20f).transform;
-        info.boundRight = Prefabs.Child(null, "Right", 20f).transform;
-        BodyScarecrow scarecrow = Spawn(Prefabs.Scarecrow(), 3f).GetComponent<BodyScarecrow>();
-        Rigidbody2D folk = Spawn(Prefabs.Folk(), 3.8f).GetComponent<Rigidbody2D>();
-        BodyWerewolf wolf = Wolf(2.5f);
-        Assert.True(wolf.isHuman);
-        Assert.Same(scarecrow.transform, wolf.arrow.target);
+        Clock();
+        Stage(-20, 20);
+        var scarecrow = Spawn<BodyScarecrow>(Scarecrow(), 3);
+        var folk = Free<Rigidbody2D>(Folk(), 3.8f);
+        var w = Wolf(2.5f);
+        Assert.True(w.isHuman && w.arrow.target == scarecrow.transform);
         Press("Attack");
-        Assert.Equal(990f, scarecrow.HP.Amount);
-        Assert.Equal(0f, wolf.RP.Amount);
-        Ping(wolf, idle);
+        Assert.Equal((990, 0), (scarecrow.HP.Amount, w.RP.Amount));
+        Ping(w, idle);
 
-        Pad.SetAxisValue("Vertical", -1f);
-        Frames();
-        Pad.SetAxisValue("Vertical", 0f);
+        Tilt("Vertical", -1);
         Frames(3);
-        Assert.True(wolf.hiddenScarecrow && wolf.isHiden && !wolf.CanMove);
-        Assert.Equal(3f, wolf.transform.position.x);
-        Assert.True(wolf.scarecrowPointing && wolf.animator.GetBool("ScarecrowPointFinger"));
-        Assert.False(wolf.isFacingRight);
-        Assert.Equal(4f, folk.velocity.x);
+        Assert.True(w.hiddenScarecrow && w.isHiden && !w.CanMove && w.scarecrowPointing && w.animator.GetBool("ScarecrowPointFinger") && !w.isFacingRight);
+        Assert.Equal((3, 4), (w.transform.position.x, folk.velocity.x));
         Frames(180);
-        Assert.False(wolf.scarecrowPointing);
-        wolf.takeDMG(1f);
-        Assert.False(wolf.isHiden || wolf.hiddenScarecrow);
-        Assert.True(wolf.CanMove);
+        Assert.False(w.scarecrowPointing);
+        w.takeDMG(1);
+        Assert.True(!w.isHiden && !w.hiddenScarecrow && w.CanMove);
     }
 
     [Fact]
     public void ExplosionHitsEachEnemyOnceAwayFromItAndDestroysEnemyShots()
     {
-        Explosion explosion = Spawn(Prefabs.Explosion(), 0f).GetComponent<Explosion>();
-        BodyEnemy early = Imp(0f, 1f);
+        var explosion = Spawn<Explosion>(Explosion(), 0);
+        BodyEnemy early = Imp(0, 1);
         Frames();
         // Contacts before init are not hits.
-        explosion.init((MindPlayer)null, 10f, new Vector2(3f, 1f));
-        BodyEnemy right = Imp(1f), left = Imp(-1f);
-        GameObject torch = Spawn(Prefabs.Projectile("Torch"), 0f);
+        explosion.init((MindPlayer)null, 10, new Vector2(3, 1));
+        BodyEnemy right = Imp(1), left = Imp(-1);
+        var torch = Spawn(Projectile("Torch"), 0);
         torch.layer = Layers.EnemyProjectiles;
         Frames(5);
-        Assert.Equal(new[] { 100f, 90f, 90f }, new[] { early.HP.Amount, right.HP.Amount, left.HP.Amount });
-        Assert.Equal(new Vector2(3f, 1f), right.rigidbody.velocity);
-        Assert.Equal(new Vector2(-3f, 1f), left.rigidbody.velocity);
+        Assert.Equal((100, 90, 90), (early.HP.Amount, right.HP.Amount, left.HP.Amount));
+        Assert.Equal((new Vector2(3, 1), new Vector2(-3, 1)), (right.rigidbody.velocity, left.rigidbody.velocity));
         Assert.False(torch);
         Frames(60);
         Assert.False(explosion);
@@ -378,29 +300,27 @@ public class WerewolfTests : EngineTest
     [Fact]
     public void OlderControllerPicksDamageAndKnockbackByComboStepAndDirection()
     {
-        GameObject go = new GameObject("Old Wolf");
-        BoxCollider2D box = Prefabs.Box(go, 2f, 2f, true);
-        WerewolfController wolf = go.AddComponent<WerewolfController>();
-        wolf.hitBox = box;
-        (wolf.dmgNormal, wolf.dmgUp, wolf.dmgDown, wolf.dmgForward) = (new[] { 1, 2, 3 }, new[] { 4, 5, 6 }, new[] { 7, 8, 9 }, new[] { 10, 11, 12 });
-        BodyEnemy imp = Imp(0.5f, 0f, 100f, true);
-        float hp = 100f;
-        foreach (var (h, v, dmg, force) in new[] { (0f, 0f, 1, new Vector2(-2f, 0f)), (0f, 1f, 5, new Vector2(0.8f, 4f)), (0f, -1f, 9, new Vector2(6f, -3f)), (1f, 0f, 10, new Vector2(3f, 0f)) })
+        var go = new GameObject("Old Wolf");
+        var w = go.AddComponent<WerewolfController>();
+        w.hitBox = Box(go, 2, 2, true);
+        (w.dmgNormal, w.dmgUp, w.dmgDown, w.dmgForward) = (new[] { 1, 2, 3 }, new[] { 4, 5, 6 }, new[] { 7, 8, 9 }, new[] { 10, 11, 12 });
+        BodyEnemy imp = Imp(0.5f, 0, 100, true);
+        float hp = 100;
+        foreach (var (h, v, dmg, force) in new[] { (0, 0, 1, new Vector2(-2, 0)), (0, 1, 5, new Vector2(0.8f, 4)), (0, -1, 9, new Vector2(6, -3)), (1, 0, 10, new Vector2(3, 0)) })
         {
             Axes(h, v);
             Pad.SetButtonValue("Attack", true);
             Frames();
             Pad.SetButtonValue("Attack", false);
-            Assert.Equal(hp -= dmg, imp.HP.Amount);
-            Assert.True(force == imp.rigidbody.velocity, force + " != " + imp.rigidbody.velocity);
+            Assert.Equal((hp -= dmg, force), (imp.HP.Amount, imp.rigidbody.velocity));
             Frames();
             Assert.Equal(hp, imp.HP.Amount);
         }
-        Assert.InRange(wolf.Res, 39f, 40f);
-        wolf.Res = 95f;
+        Assert.InRange(w.Res, 39, 40);
+        w.Res = 95;
         Press("Attack");
-        Assert.InRange(wolf.Res, 99.9f, 100f);
+        Assert.InRange(w.Res, 99.9f, 100);
         Frames(60);
-        Assert.InRange(wolf.Res, 94.9f, 95.1f);
+        Assert.InRange(w.Res, 94.9f, 95.1f);
     }
 }

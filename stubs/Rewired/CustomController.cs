@@ -1,20 +1,14 @@
-// Stand-in for Rewired's CustomController: a controller fed by the game's code (touch controls, tests);
-// it keeps each element's value until it is set again, and the buttons held in the previous frame.
+// Stand-in for Rewired's CustomController, fed by the game's code (touch controls, tests): each element's
+// value stays until set again; the buttons held in the previous frame are kept too.
 using System.Collections.Generic;
 
 namespace Rewired
 {
     public class CustomController
     {
-        public readonly int id;
         readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         readonly HashSet<string> held = new HashSet<string>();
         readonly HashSet<string> heldBefore = new HashSet<string>();
-
-        internal CustomController(int id)
-        {
-            this.id = id;
-        }
 
         public void SetAxisValue(string name, float value)
         {

@@ -23,12 +23,6 @@ namespace Rewired
             return controller.GetButton(actionName) && !controller.GetButton(actionName, true);
         }
 
-        /// <summary>True on the first frame the button is let go.</summary>
-        public bool GetButtonUp(string actionName)
-        {
-            return !controller.GetButton(actionName) && controller.GetButton(actionName, true);
-        }
-
         public float GetAxis(string actionName)
         {
             return controller.GetAxis(actionName);

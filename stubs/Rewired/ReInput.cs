@@ -1,12 +1,11 @@
-// Stand-in for Rewired's ReInput (input library): players and custom controllers made on demand by
-// id. Custom controller N feeds player N, element names being action names; values stay until set again.
+// Stand-in for Rewired's ReInput: players and custom controllers made on demand by id; custom controller
+// N feeds player N, element names being action names.
 using System.Collections.Generic;
 
 namespace Rewired
 {
     public static class ReInput
     {
-        /// <summary>True once the library's manager runs; the host may set it false.</summary>
         public static bool isReady = true;
 
         public static readonly PlayerHelper players = new PlayerHelper();
@@ -31,7 +30,7 @@ namespace Rewired
             public CustomController GetCustomController(int customControllerId)
             {
                 CustomController controller;
-                if (!byId.TryGetValue(customControllerId, out controller)) byId[customControllerId] = controller = new CustomController(customControllerId);
+                if (!byId.TryGetValue(customControllerId, out controller)) byId[customControllerId] = controller = new CustomController();
                 return controller;
             }
         }

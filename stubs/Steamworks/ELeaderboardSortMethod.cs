@@ -3,7 +3,6 @@ namespace Steamworks
 {
     public enum ELeaderboardSortMethod
     {
-        k_ELeaderboardSortMethodNone = 0,
         /// <summary>Lower is better (times).</summary>
         k_ELeaderboardSortMethodAscending = 1,
         /// <summary>Higher is better.</summary>

@@ -16,7 +16,6 @@ namespace Steamworks
         static readonly Dictionary<string, SteamLeaderboard_t> byName = new Dictionary<string, SteamLeaderboard_t>();
         static readonly List<Board> boards = new List<Board>();
 
-        /// <summary>The board of that name, made with the sort method on first use.</summary>
         public static SteamLeaderboard_t FindOrCreateLeaderboard(string pchLeaderboardName, ELeaderboardSortMethod eLeaderboardSortMethod)
         {
             SteamLeaderboard_t handle;
@@ -28,7 +27,7 @@ namespace Steamworks
             return handle;
         }
 
-        /// <summary>Stores the score: ForceUpdate replaces it, KeepBest keeps the better one by the board's sort; None stores nothing.</summary>
+        /// <summary>Stores the score; KeepBest keeps the better one by the board's sort, None stores nothing.</summary>
         public static void UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore)
         {
             Board board = boards[(int)hSteamLeaderboard.m_SteamLeaderboard - 1];

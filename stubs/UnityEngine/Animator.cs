@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine's Animator: parameters are kept, no clips play. A trigger stays set
-// until ResetTrigger (no state machine consumes it); the current state's tag is set by the host,
-// which also sends the animation events (the game's pings) itself.
+// Stand-in for UnityEngine's Animator: parameters are kept, no clips play; a trigger stays set until
+// ResetTrigger. The host sets the current state's tag and sends the animation events itself.
 using System.Collections.Generic;
 
 namespace UnityEngine

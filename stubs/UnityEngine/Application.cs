@@ -4,6 +4,5 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
-        public static bool isPlaying => true;
     }
 }

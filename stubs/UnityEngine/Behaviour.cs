@@ -21,10 +21,5 @@ namespace UnityEngine
         {
             isEnabled = value;
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && gameObject.activeInHierarchy; }
-        }
     }
 }

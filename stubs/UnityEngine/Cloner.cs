@@ -1,7 +1,5 @@
-// Part of the UnityEngine stand-in: Instantiate's copy, as the engine's serializer makes it. The
-// hierarchy is cloned with new component instances; public and [SerializeField] fields are copied,
-// [Serializable] classes, arrays and lists deep; references into the cloned hierarchy point at the
-// clones. Engine components copy their whole state. Awake runs at once on active clones.
+// Part of the UnityEngine stand-in: Instantiate's copy, as the engine's serializer makes it (new components,
+// serialized fields copied, references into the clone pointed at the clones; Awake at once on active clones).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,10 +102,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// A new component's empty [Serializable] class fields get an instance, as the serializer
-        /// gives them.
-        /// </summary>
+        /// <summary>A new component's empty [Serializable] class fields get an instance, as the serializer gives them.</summary>
         internal static void FillSerializedDefaults(Component c)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)

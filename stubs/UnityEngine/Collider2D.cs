@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Collider2D: an axis-aligned box (BoxCollider2D gives its size) that
-// Physics2D queries and trigger contacts use. World box: centre position + offset x scale, size x |scale|.
+// Stand-in for UnityEngine's Collider2D: an axis-aligned box for Physics2D (BoxCollider2D gives its size):
+// centre position + offset x scale, size x |scale|.
 namespace UnityEngine
 {
     public class Collider2D : Behaviour
@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-        /// <summary>The box size before scaling.</summary>
         internal virtual Vector2 localSize { get { return new Vector2(0f, 0f); } }
 
         /// <summary>Enabled on an active object: the only colliders that queries and contacts see.</summary>
@@ -43,7 +42,6 @@ namespace UnityEngine
             return body != null && body == other.attachedRigidbody;
         }
 
-        /// <summary>Whether this box overlaps a live collider of another object on a layer in the mask.</summary>
         public bool IsTouchingLayers(int layerMask = -1)
         {
             if (!live) return false;

@@ -38,11 +38,6 @@ namespace UnityEngine
             return attachedTo.GetComponent<T>();
         }
 
-        public Component GetComponent(System.Type type)
-        {
-            return attachedTo.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return attachedTo.GetComponents<T>();
@@ -61,16 +56,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return attachedTo.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return attachedTo.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            attachedTo.SendMessage(methodName, value, options);
         }
     }
 }

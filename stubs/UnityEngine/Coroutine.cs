@@ -18,17 +18,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float resumeTime;
         internal Coroutine waitingFor;
-        internal bool stopped, finished;
+        internal bool finished;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

@@ -1,8 +1,5 @@
-// Stand-in for the engine's player loop: the frame driver that the example and the tests run.
-// One RunFrame: pending Awakes, Start once before a component's first Update, Update, due Invokes
-// and coroutines, LateUpdate, 2D physics (movement and trigger contacts), input button edges, then
-// the deferred Destroys. Magic methods are found by name through reflection, private and inherited
-// ones too.
+// Stand-in for the engine's player loop, the frame driver the example and tests run. Magic methods are
+// found by name through reflection (private and inherited ones too); RunFrame gives the frame's order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,9 +25,7 @@ namespace UnityEngine
         static List<GameObject> pendingUnload;
         static bool inFrame;
 
-        /// <summary>
-        /// Runs one frame of deltaTime seconds of real time (scaled by Time.timeScale).
-        /// </summary>
+        /// <summary>Runs one frame of deltaTime seconds of real time (scaled by Time.timeScale).</summary>
         public static void RunFrame(float deltaTime)
         {
             inFrame = true;
@@ -82,9 +77,7 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) RunFrame(deltaTime);
         }
 
-        /// <summary>
-        /// Destroys the whole scene at once and resets the stand-ins' static state.
-        /// </summary>
+        /// <summary>Destroys the whole scene at once and resets the stand-ins' static state.</summary>
         public static void Reset()
         {
             foreach (GameObject go in scene.ToArray()) DestroyNow(go);
@@ -137,9 +130,6 @@ namespace UnityEngine
             return c.awoken;
         }
 
-        /// <summary>
-        /// Awake, then OnEnable for an enabled behaviour.
-        /// </summary>
         internal static void Awaken(Component c)
         {
             if (c.awoken) return;
@@ -205,9 +195,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Calls the named method with the value (or without an argument); false when there is none.
-        /// </summary>
+        /// <summary>Calls the named method with the value (or without an argument); false when there is none.</summary>
         internal static bool SendMessageTo(Object target, string name, object value = null)
         {
             if (value != null && FindMethod(target.GetType(), name, 1) != null)
@@ -266,24 +254,16 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                if (c.owner == (object)owner && (routine == null || c.stack.Contains(routine))) c.stopped = true;
-            }
-        }
-
         static void RunCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
-                if (c.stopped || c.finished || c.owner.destroyed) continue;
-                if (c.waitingFor != null && !c.waitingFor.finished && !c.waitingFor.stopped) continue;
+                if (c.finished || c.owner.destroyed) continue;
+                if (c.waitingFor != null && !c.waitingFor.finished) continue;
                 if (c.resumeTime > Time.time) continue;
                 Step(c);
             }
-            coroutines.RemoveAll(c => c.stopped || c.finished || c.owner.destroyed);
+            coroutines.RemoveAll(c => c.finished || c.owner.destroyed);
         }
 
         static void Step(Coroutine c)
@@ -386,14 +366,10 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        /// <summary>
-        /// A scene load: the objects of the scene as it is now go, except those kept on load. Inside
-        /// a frame this happens at the end of the frame, as in the engine; outside one, at once.
-        /// </summary>
+        /// <summary>A scene load: all but the objects kept on load go, at the frame's end (at once outside a frame).</summary>
         internal static void UnloadScene()
         {
             pendingUnload = new List<GameObject>(scene.FindAll(go => !go.transform.root.gameObject.keepOnLoad));
-            Time.levelLoadTime = Time.time;
             if (!inFrame) Unload();
         }
 

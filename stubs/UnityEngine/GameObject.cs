@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.GameObject: a named holder of components in a transform hierarchy.
-// A GameObject marked as an asset (a prefab) lies outside the scene: it is not found, awoken or
-// updated; Instantiate clones it into the scene.
+// Stand-in for UnityEngine.GameObject: a named holder of components in a transform hierarchy. An asset
+// (a prefab) lies outside the scene: not found, awoken or updated; Instantiate clones it into the scene.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,10 +15,6 @@ namespace UnityEngine
         internal string sceneName;
         bool active = true;
         bool asset;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components) : this(name, false)
         {
@@ -37,9 +32,7 @@ namespace UnityEngine
             if (!asset) EngineLoop.Register(this);
         }
 
-        /// <summary>
-        /// Stand-in extra for hosts: makes a prefab, an object outside the scene.
-        /// </summary>
+        /// <summary>Stand-in extra for hosts: makes a prefab, an object outside the scene.</summary>
         public static GameObject CreatePrefab(string name)
         {
             return new GameObject(name, true);
@@ -121,19 +114,13 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>
-        /// Adds a component without awaking it; RequireComponent is honoured and a RectTransform
-        /// replaces the Transform.
-        /// </summary>
+        /// <summary>Adds a component without awaking it; honours RequireComponent; a RectTransform replaces the Transform.</summary>
         internal Component AttachComponent(Type type)
         {
             if (type == typeof(Transform)) return transformComponent;
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-                }
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.attachedTo = this;
@@ -166,11 +153,6 @@ namespace UnityEngine
                 if (c is T t && !c.destroyed) return t;
             }
             return default(T);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return components.Find(c => c.GetType().Name == type && !c.destroyed);
         }
 
         public T[] GetComponents<T>()
@@ -210,19 +192,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transformComponent; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return found.ToArray();
-        }
-
-        /// <summary>
-        /// Calls the named method on every MonoBehaviour of this object.
-        /// </summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
@@ -234,11 +203,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public static GameObject Find(string name)

@@ -61,9 +61,7 @@ namespace UnityEngine
             return id;
         }
 
-        /// <summary>
-        /// Destroys the object at the end of the frame, or t seconds of scaled time later.
-        /// </summary>
+        /// <summary>Destroys the object at the end of the frame, or t seconds of scaled time later.</summary>
         public static void Destroy(Object obj, float t = 0f)
         {
             EngineLoop.ScheduleDestroy(obj, t);
@@ -91,19 +89,9 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, null, null, parent, false);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, null, parent, instantiateInWorldSpace);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Cloner.Clone(original, position, rotation, null, true);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, position, rotation, parent, true);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -112,9 +100,7 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        /// <summary>
-        /// Components of the given type on active objects of the scene, in creation order.
-        /// </summary>
+        /// <summary>Components of the given type on active objects of the scene, in creation order.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> found = new List<T>();

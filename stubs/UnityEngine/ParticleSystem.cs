@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's ParticleSystem: its settings and play state, no particles. The
-// module structs are handles that read and write through to their system, as in the engine.
+// Stand-in for UnityEngine's ParticleSystem: settings and play state, no particles; the module structs
+// write through to their system.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -14,17 +14,11 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
 
-        /// <summary>From Play until Stop (the system loops).</summary>
         public bool isPlaying { get; private set; }
 
         public void Play()
         {
             isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         public struct MainModule

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine's Physics2D: queries answered from axis-aligned boxes of the enabled
-// colliders on active objects, and the frame step (no solver, no gravity): rigidbodies move by their
-// velocity, then overlapping pairs with a trigger get OnTriggerEnter2D/Stay2D/Exit2D.
+// Stand-in for UnityEngine's Physics2D: queries from axis-aligned boxes of live colliders, and the frame
+// step (no solver, no gravity): rigidbodies move, then overlapping pairs with a trigger get OnTrigger*2D.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,7 +40,6 @@ namespace UnityEngine
                 c.GetBox(out min, out max);
                 float[] lo = { min.x, min.y }, hi = { max.x, max.y };
                 float tMin = 0f, tMax = bestT;
-                int axis = -1;
                 bool miss = false;
                 for (int i = 0; i < 2 && !miss; i++)
                 {
@@ -52,23 +50,19 @@ namespace UnityEngine
                     }
                     float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
                     if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                    if (t1 > tMin) { tMin = t1; axis = i; }
+                    if (t1 > tMin) tMin = t1;
                     if (t2 < tMax) tMax = t2;
                     miss = tMin > tMax;
                 }
                 if (miss || (best.collider != null && tMin >= bestT)) continue;
                 bestT = tMin;
                 best.collider = c;
-                best.distance = tMin;
                 best.point = new Vector2(o[0] + d[0] * tMin, o[1] + d[1] * tMin);
-                if (axis == 0) best.normal = new Vector2(-System.MathF.Sign(d[0]), 0f);
-                else if (axis == 1) best.normal = new Vector2(0f, -System.MathF.Sign(d[1]));
-                else best.normal = new Vector2(-d[0], -d[1]);
             }
             return best;
         }
 
-        /// <summary>Colliders whose boxes overlap the box at point; angle is not used (boxes stay axis-aligned).</summary>
+        /// <summary>The angle is not used: boxes stay axis-aligned.</summary>
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = AllLayers)
         {
             Vector2 min = new Vector2(point.x - System.MathF.Abs(size.x) / 2f, point.y - System.MathF.Abs(size.y) / 2f);
@@ -79,7 +73,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>One frame: rigidbodies move, then trigger contacts are sent.</summary>
         internal static void Simulate(float deltaTime)
         {
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())

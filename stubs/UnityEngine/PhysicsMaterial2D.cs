@@ -1,10 +1,7 @@
-// Stand-in for UnityEngine's PhysicsMaterial2D: friction and bounciness, kept as plain values
-// (there is no solver to use them).
+// Stand-in for UnityEngine's PhysicsMaterial2D: a reference that colliders hold (no solver uses it).
 namespace UnityEngine
 {
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f;
-        public float bounciness;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's PlayerPrefs: ints, floats and strings by key, kept in memory for the run.
+// Stand-in for UnityEngine's PlayerPrefs: ints and strings by key, kept in memory for the run.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,22 +8,10 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
-
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-
-        /// Nothing to write: the values live in memory only.
-        public static void Save()
-        {
-        }
-
-        internal static void ResetState() => DeleteAll();
     }
 }

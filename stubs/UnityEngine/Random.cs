@@ -23,16 +23,5 @@ namespace UnityEngine
                 return min;
             return max > min ? min + generator.Next(max - min) : min - generator.Next(min - max);
         }
-
-        /// A point inside the circle of radius 1, spread evenly.
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = generator.NextDouble() * 2 * System.Math.PI;
-                double radius = System.Math.Sqrt(value);
-                return new Vector2((float)(radius * System.Math.Cos(angle)), (float)(radius * System.Math.Sin(angle)));
-            }
-        }
     }
 }

@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public Vector2 normal;
-        public float distance;
-
-        public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
 
         public static implicit operator bool(RaycastHit2D hit)
         {

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public static class RectTransformUtility
     {
-        /// <summary>The screen point relative to the rect's corner; the camera is not needed here.</summary>
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
             Vector3 corner = rect.position;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's RuntimeAnimatorController: an animation state machine asset, here only a
-// reference that an Animator holds.
+// Stand-in for UnityEngine's RuntimeAnimatorController: an asset reference that an Animator holds.
 namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's TextMesh: world-space text kept as its string and colour; like the
-// engine's, it comes with a MeshRenderer.
+// Stand-in for UnityEngine's TextMesh: world-space text and colour; it comes with a MeshRenderer.
 namespace UnityEngine
 {
     [RequireComponent(typeof(MeshRenderer))]

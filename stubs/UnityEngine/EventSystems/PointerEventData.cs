@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.EventSystems' PointerEventData: the pointer's screen position and the
-// camera of the press, set by whoever sends the event.
+// Stand-in for UnityEngine.EventSystems' PointerEventData: screen position and press camera, set by the sender.
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData

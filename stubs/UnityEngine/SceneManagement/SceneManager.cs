@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement's SceneManager: no scene files exist, so a load unloads
-// the objects of the scene (EngineLoop.UnloadScene) and names the active scene; objects made after
-// it belong to it.
+// Stand-in for UnityEngine.SceneManagement's SceneManager: a load unloads the scene's objects and names
+// the active scene; objects made after it belong to it.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager

@@ -1,21 +1,16 @@
-// Stand-in for UnityEngine.UI's Selectable: a UI control that keeps whether a pointer is down on
-// it (no selection visuals).
+// Stand-in for UnityEngine.UI's Selectable: a UI control whose pointer handlers game controls override.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
-        protected bool isPointerDown { get; set; }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            isPointerDown = true;
         }
 
         public virtual void OnPointerUp(PointerEventData eventData)
         {
-            isPointerDown = false;
         }
     }
 }
