@@ -101,7 +101,7 @@ public static class Scenes
 
     // Loads the stage and builds what every stage has: clock, weather, cameras, UI, dialogs, the
     // ground, bounds and spawn points, and the stage's controller with its StageInfo.
-    static T Stage<T>(string scene, float hour, float left, float right, string[] tasks) where T : StageController
+    public static T Stage<T>(string scene, float hour, float left, float right, string[] tasks) where T : StageController
     {
         roots.Clear();
         LevelLoad.loadScene(scene);
@@ -214,7 +214,7 @@ public static class Scenes
     }
 
     // Wakes every object of the scene, in the order they were made.
-    static T Wake<T>(T controller) where T : StageController
+    public static T Wake<T>(T controller) where T : StageController
     {
         foreach (GameObject go in roots)
         {
@@ -281,7 +281,7 @@ public static class Scenes
     }
 
     // The city with the poisoner (its lich inside) before the entry portal, and hell with its
-    // portals, cages and three hell runes. Night, hour 22.
+    // portals, cages and five hell runes. Night, hour 22.
     public static StageControllerRenaissance06 Renaissance06()
     {
         StageControllerRenaissance06 stage = Stage<StageControllerRenaissance06>("Renaissance06", 22f, -5f, 28f,
@@ -292,8 +292,8 @@ public static class Scenes
         Portals(1, "Entry Portal", 34f, 0f, "Hell Gate", 0f, -20f);
         Zone("Trigger Hell", 5f, -20f);
         HellTeleportController hell = Root("Hell Portals").AddComponent<HellTeleportController>();
-        hell.portals = new GameObject[4];
-        hell.cages = new GameObject[3];
+        hell.portals = new GameObject[6];
+        hell.cages = new GameObject[5];
         for (int i = 0; i < hell.portals.Length; i++)
         {
             hell.portals[i] = Prefabs.Child(hell.gameObject, "Hell Portal " + i, 8f + 10f * i, -20f);

@@ -167,10 +167,7 @@ public class StageTests : StagePlay
     [InlineData("Menu", 1)]
     public void StageNumberComesFromTheSceneName(string scene, int number)
     {
-        System.Func<string, object[], object> builder = (name, args) => typeof(Scenes)
-            .GetMethod(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-            .MakeGenericMethod(typeof(StageController)).Invoke(null, args);
-        StageController stage = (StageController)builder("Wake", new[] { builder("Stage", new object[] { scene, 20f, -5f, 40f, new string[0] }) });
+        StageController stage = Scenes.Wake(Scenes.Stage<StageController>(scene, 20f, -5f, 40f, new string[0]));
         Frame();
         Assert.Equal(1000f + 250f * number, stage.stageInfo.experienceCap);
     }
