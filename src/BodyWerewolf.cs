@@ -464,6 +464,7 @@ public class BodyWerewolf : BodyHero {
             isHiden = hiddenScarecrow = scarecrowPointing = hiddenBarrel = false;
             CanMove = true;
             autoFlippingByRigidbody = true;
+            animator.runtimeAnimatorController = isHuman ? humanAnimator : werewolfAnimator;
         }
     }
 
@@ -613,8 +614,10 @@ public class BodyWerewolf : BodyHero {
     protected override void Hide(bool hide = true) {
         base.Hide(hide);
 
-        if (!hide)
+        if (!hide) {
             hiddenScarecrow = scarecrowPointing = false;
+            animator.runtimeAnimatorController = isHuman ? humanAnimator : werewolfAnimator;
+        }
     }
 
     void TurnInto() {

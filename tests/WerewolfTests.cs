@@ -258,7 +258,7 @@ public class WerewolfTests : EngineTest
     [Fact]
     public void HumanHidesAsScarecrowAndSendsFolkToTheFarBound()
     {
-        Clock();
+        var clock = Clock();
         Stage(-20, 20);
         var scarecrow = Spawn<BodyScarecrow>(Scarecrow(), 3);
         var folk = Free<Rigidbody2D>(Folk(), 3.8f);
@@ -275,7 +275,18 @@ public class WerewolfTests : EngineTest
         Frames(180);
         Assert.False(w.scarecrowPointing);
         w.takeDMG(1);
-        Assert.True(!w.isHiden && !w.hiddenScarecrow && w.CanMove);
+        Assert.True(!w.isHiden && !w.hiddenScarecrow && w.CanMove && w.animator.runtimeAnimatorController == w.humanAnimator);
+
+        // At night the wolf has the human controller only while hidden: walking out or a hit gives its own back.
+        clock.hour = 22;
+        Frames();
+        foreach (bool walk in new[] { true, false })
+        {
+            Tilt("Vertical", -1, 3);
+            Assert.Same(w.humanAnimator, w.animator.runtimeAnimatorController);
+            if (walk) Tilt("Horizontal", 1); else w.takeDMG(1);
+            Assert.Same(w.werewolfAnimator, w.animator.runtimeAnimatorController);
+        }
     }
 
     [Fact]
