@@ -111,6 +111,9 @@ public static class Scenes
         clock.hoursPerSecond = 0.02f;
         Root("Rain", 0f, 10f).AddComponent<ParticleSystem>().gameObject.AddComponent<RainManager>();
         Root("Fog").AddComponent<SpriteRenderer>().gameObject.AddComponent<FogManager>();
+        ColorManager palette = Root("Colors").AddComponent<ColorManager>();
+        (palette.expColor, palette.p1Color, palette.p2Color, palette.damageColor, palette.buffColor, palette.debuffColor, palette.friendlyColor) =
+            (new Color(1f, 0.8f, 0.2f), new Color(0.3f, 0.5f, 1f), new Color(1f, 0.4f, 0.3f), new Color(1f, 0.1f, 0.1f), Color.green, new Color(0.6f, 0.2f, 0.8f), new Color(0.5f, 0.8f, 1f));
 
         CameraManager cameras = Root("Cameras").AddComponent<CameraManager>();
         cameras.camera1 = Root("Camera 1").AddComponent<CameraFollowScript>();

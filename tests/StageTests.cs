@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Rewired;
 using Steamworks;
 using UnityEngine;
@@ -78,6 +80,18 @@ public class StageTests : StagePlay
         Seconds(5);
         stage.win();
         Assert.Equal(3, BestTime());
+    }
+
+    [Fact]
+    public void StartPlaysTheNamedHeroesAndSendsEachPlayersClipEvents()
+    {
+        Console.SetIn(new StringReader("wait 2\nshoot1 2:jumpGround\n"));
+        string shown = Logged(() => Assert.Equal(0, Program.Main(new[] { "Medieval01", "vampire", "werewolf" })));
+        Assert.Contains("+ Vampire - Player 1", shown);
+        Assert.Contains("+ Werewolf - Player 2", shown);
+        Assert.Single(Object.FindObjectsOfType<Projectile>());
+        Assert.True(MindPlayer.player1.bodyHero.RP.Amount < 100 && MindPlayer.player2.body.rigidbody.velocity.y > 0);
+        Assert.Contains("Unknown hero knight", Logged(() => Assert.Equal(1, Program.Main(new[] { "Medieval01", "knight" }))));
     }
 
     [Fact]
