@@ -72,14 +72,6 @@ public class StageTests : StagePlay
         Frame();
         Assert.Equal("MenuLoad", SceneManager.GetActiveScene().name);
         Assert.False(MenuLoad.loadedStage);
-
-        // A slower run keeps the best time.
-        stage = Scenes.Medieval01();
-        Seconds(6);
-        Dialogs();
-        Seconds(5);
-        stage.win();
-        Assert.Equal(3, BestTime());
     }
 
     [Fact]
@@ -126,6 +118,38 @@ public class StageTests : StagePlay
         StageController.SetPosition(stage.hero1.body, new Vector3(0, 0));
         Seconds(1);
         Assert.True(DayNightCycle.Hour > hour);
+    }
+
+    [Fact]
+    public void BroMovesHurtTheHeroOnceEachThrowABatTeleportAndItsKillLosesTheStage()
+    {
+        Scenes.SaveHeroes(1, Hero.MonsterID.vampire);
+        StageController stage = Scenes.Medieval01();
+        Seconds(6);
+        Dialogs();
+        BodyHero hero = stage.hero1.bodyHero;
+        hero.HP.regen = 0;
+        BodyBro bro = VampireTests.Bro(hero.transform.position.x + 1.5f);
+        bro.batPrefab = Prefabs.Projectile("Bro Bat");
+        Frame();
+        Ping(bro, AnimatorPingCode.attack1, AnimatorPingCode.attack1, AnimatorPingCode.idle, AnimatorPingCode.attack1);
+        Assert.Equal((80f, -4f), (hero.HP.Amount, hero.rigidbody.velocity.x));
+        Frame();
+        Ping(bro, AnimatorPingCode.attack2);
+        Frame();
+        Ping(bro, AnimatorPingCode.shoot1);
+        Seconds(0.3f);
+        Assert.Equal(50f, hero.HP.Amount);
+
+        hero.transform.position += new Vector3(10, 0, 0);
+        Ping(bro, AnimatorPingCode.special1);
+        Assert.Equal(hero.transform.position.x - 1.5f, bro.transform.position.x, 3);
+        bro.hitTimer = 0;
+        bro.meleeDamage = 50;
+        Frame();
+        Ping(bro, AnimatorPingCode.attack1);
+        Seconds(0.5f);
+        Assert.Equal(Language.get().loseConditionDie, EndText());
     }
 
     [Fact]

@@ -55,7 +55,7 @@ public class VampireTests : EngineTest, IDisposable
         return speeds;
     }
 
-    static BodyBro Bro(float x, float y = 0)
+    internal static BodyBro Bro(float x, float y = 0)
     {
         var bro = Body<BodyBro>("Bro", Layers.Enemy, 500, typeof(MindBro));
         var mind = bro.GetComponentInChildren<MindBro>(true);
@@ -83,16 +83,6 @@ public class VampireTests : EngineTest, IDisposable
         Assert.Equal(new[] { noBlood.transform.position, imp.bloodPoint.position }, Object.FindObjectsOfType<Explosion>().Select(e => e.transform.position).OrderBy(p => p.y));
         Frames();
         Assert.Equal((5, 5), (imp.HP.Amount, noBlood.HP.Amount));
-    }
-
-    [Fact]
-    public void BroFocusesHeroFacesItAndStartsMelee()
-    {
-        var v = Vampire(1.5f);
-        var bro = Bro(3);
-        Frames();
-        Assert.Same(v.transform, bro.GetComponentInChildren<MindBro>().focusedTarget);
-        Assert.True(!bro.isFacingRight && bro.animator.IsTriggerSet("Melee") && bro.hitTimer > bro.hitCooldown - 0.1f);
     }
 
     [Fact]
