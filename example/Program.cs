@@ -30,7 +30,7 @@ public static class Program
             }
             heroes.Add(Enum.Parse<Hero.MonsterID>(args[i]));
         }
-        if (heroes.Count > 0) Scenes.SaveHeroes(Math.Min(heroes.Count, 2), heroes[0], heroes[heroes.Count - 1]);
+        if (heroes.Count > 0) Scenes.SaveHeroes(Math.Min(heroes.Count, 2), heroes[0], heroes[Math.Min(heroes.Count, 2) - 1]);
         if (Scenes.Build(stage) == null)
         {
             Console.WriteLine("Unknown stage " + stage + "; stages: " + string.Join(", ", Scenes.Stages));
