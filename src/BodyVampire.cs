@@ -576,7 +576,7 @@ public class BodyVampire : BodyHero
 					{
 						stackCooldown = Talents.getTalentStats(Talents.Names.MasterOfEvasion, this).percent*100;
 						dodgeStack ++;
-						playerMind.HUD.buffs[2].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<Animator>().SetTrigger("TexGrow");
+						if (playerMind.HUD != null) playerMind.HUD.buffs[2].transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<Animator>().SetTrigger("TexGrow");
 					}
 				}
 				if (playerMind.HUD == null)

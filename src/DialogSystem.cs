@@ -143,7 +143,7 @@ public class DialogSystem : MonoBehaviour
         if (mind)
             setDialog(dialog, mind.hero, shouldClearOldDialog);
         else
-            setDialog(dialog, hero: null);
+            setDialog(dialog, hero: null, shouldClearOldDialog: shouldClearOldDialog);
     }
 
 

@@ -156,6 +156,7 @@ public class Pool
     /// </summary>
     public void makeMin()
     {
+        shouldBeMax = false;
         Amount = min;
     }
 

@@ -12,7 +12,6 @@ public class ProjectileRotationFromRigidBody : MonoBehaviour {
         sr = GetComponent<SpriteRenderer>();
         // The renderer stays hidden until the first Update has rotated the sprite to match its
         // velocity.
-        rb.velocity = Vector2.right * -10;
         sr.enabled = false;
     }
 

@@ -478,8 +478,9 @@ public class StageController : MonoBehaviour
             else if (!isHiden && timeModified)
             {
                 timeModified = false;
+                float elapsed = timeScaleTimer.timer;
                 timeScaleTimer.reset();
-                timeScaleTimer.timer = (float)timeScaleTimer.cooldown - timeScaleTimer.timer;
+                timeScaleTimer.timer = (float)timeScaleTimer.cooldown - elapsed;
                 MessageGUI.setMessage(string.Empty);
             }
         }
@@ -718,7 +719,7 @@ public class StageController : MonoBehaviour
             CameraManager.cm.primaryCamera.show = fullscreenPlayer.playerID == 0;
             CameraManager.cm.secondaryCamera.show = !CameraManager.cm.primaryCamera.show;
         }
-        else
+        else if (!fullscreenPlayer)
         {
             turnOfFullscreen();
         }

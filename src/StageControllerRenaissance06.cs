@@ -121,7 +121,7 @@ public sealed class StageControllerRenaissance06 : StageController
 					StageController.ResetCameras();
 					StageController.CamerasZoomOut();
 
-					ObjectiveArrow.BothArrows = lich.transform;
+					if (lich) ObjectiveArrow.BothArrows = lich.transform;
 				},
                 () => { },
                 () => !lich),

@@ -45,7 +45,7 @@ public class WolfCircleHeadRoot : MonoBehaviour
             Transform child = transform.GetChild(0);
             defaultOffset = child.localPosition;
             defaultOffsetMagnitude = defaultOffset.magnitude;
-            defaultRotation = child.localRotation.z;
+            defaultRotation = child.localRotation.eulerAngles.z;
 
             calcDesired();
             // Starting with the timer full gives lerpPercent 1, so the heads sit in their slots
@@ -88,7 +88,7 @@ public class WolfCircleHeadRoot : MonoBehaviour
             // Target offsets are scaled by the first head's sprite alpha. At alpha 0 every head is
             // pulled to the centre.
             child.localPosition = Vector2.Lerp(lastPositions[i], alpha * desiredPositions[i], lerpPercent);
-            var zRotation = Mathf.Lerp(lastRotations[i], desiredRotations[i], lerpPercent);
+            var zRotation = Mathf.LerpAngle(lastRotations[i], desiredRotations[i], lerpPercent);
             child.localRotation = (Quaternion.Euler(0, 0, zRotation));
         }
     }
@@ -114,8 +114,8 @@ public class WolfCircleHeadRoot : MonoBehaviour
         desiredPositions = new Vector2[count];
         lastRotations = new float[count];
         desiredRotations = new float[count];
-        // Integer division: 4 heads give 90° apart, 7 heads give 51°.
-        float step = 360 / count;
+        // 4 heads give 90° apart, 7 heads give 51.4°.
+        float step = 360f / count;
         for (int i = 0; i < count; i++)
         {
             Transform child = transform.GetChild(i);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [CreateAssetMenu]
-public class testIXI : MonoBehaviour {
+public class testIXI : ScriptableObject {
     /// <summary>
     /// Unity calls the named method by reflection, so renaming ResetBiography breaks this menu
     /// entry.

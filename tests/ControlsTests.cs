@@ -138,8 +138,6 @@ public class ControlsTests : EngineTest
     {
         var hp = new Pool(200, 20);
         hp.makeMin();
-        Assert.Equal(200, hp.Amount);
-        hp.makeMin();
         Assert.True(hp.Amount == 20 && hp.Percent == 0 && !hp.isEmpty && !hp.isFull);
         Assert.Equal(0.5f, (hp += 90).Percent, 4);
         hp.makeMax();
@@ -167,7 +165,7 @@ public class ControlsTests : EngineTest
     [Fact]
     public void TestIXIMenuEntriesNameItsMethods()
     {
-        var ixi = new GameObject("IXI").AddComponent<testIXI>();
+        var ixi = ScriptableObject.CreateInstance<testIXI>();
         MethodInfo Method(string name) => typeof(testIXI).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
         var items = typeof(testIXI).GetField("playerBiography").GetCustomAttributes<ContextMenuItemAttribute>().ToArray();
         Assert.Equal(2, items.Length);

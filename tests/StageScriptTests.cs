@@ -297,12 +297,14 @@ public class StageScriptTests : StagePlay
     }
 
     [Fact]
-    public void Renaissance06IsLostByDefeat()
+    public void Renaissance06WithoutAPoisonerOpensTheWayAndIsLostByDefeat()
     {
         Scenes.SaveHeroes(1);
-        Scenes.Renaissance06();
+        Scenes.Renaissance06().firstPoisoner = null;
         Seconds(6);
         Dialogs();
+        Assert.DoesNotContain("[Error]", Logged(() => { WalkTo(16); Seconds(3); }));
+        Assert.Equal(40f, StageController.boundRight, 3);
         StageController.Defeat();
         Dialogs();
         Assert.Contains(Line(16, 5), heard);

@@ -107,8 +107,10 @@ public class StageTests : StagePlay
         Assert.Equal(4f, Time.timeScale);
         WalkTo(15);
         Assert.False(stage.hero1.bodyHero.isHiden);
-        Assert.Equal(1f, Time.timeScale);
+        Assert.InRange(Time.timeScale, 3.5f, 4f);
         Assert.Equal("", Message());
+        Seconds(2);
+        Assert.Equal(1f, Time.timeScale);
 
         StageController.SetPosition(stage.hero1.body, new Vector3(0, -20));
         Frame();

@@ -251,6 +251,10 @@ public class VampireTests : EngineTest, IDisposable
         var text = Object.FindObjectOfType<TextMesh>();
         Assert.Equal((Language.get().dodge, Color.green), (text.text, text.color));
         Assert.Equal(2, Object.FindObjectsOfType<TextMesh>().Length);
+        ((MindPlayer)v.mind).HUD = null;
+        Seconds(4.1f);
+        v.takeDMG(10, Vector2.zero, Vector2.zero, out _, imp);
+        Assert.Equal(70, v.HP.Amount);
     }
 
     [Fact]

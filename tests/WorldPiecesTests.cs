@@ -167,13 +167,14 @@ public class WorldPiecesTests : EngineTest
     [Fact]
     public void ProjectileTurnsToItsVelocity()
     {
-        var arrow = Make("Arrow").AddComponent<ProjectileRotationFromRigidBody>();
-        var body = arrow.GetComponent<Rigidbody2D>();
+        var body = Make("Arrow").AddComponent<Rigidbody2D>();
+        body.velocity = new Vector2(-3, 3);
+        var arrow = body.gameObject.AddComponent<ProjectileRotationFromRigidBody>();
         var sprite = arrow.GetComponent<SpriteRenderer>();
         Assert.False(sprite.enabled);
         Frames();
         Assert.True(sprite.enabled && sprite.flipY);
-        Assert.Equal(180, arrow.transform.eulerAngles.z, 3);
+        Assert.Equal(135, arrow.transform.eulerAngles.z, 3);
         body.velocity = new Vector2(0, -4);
         Frames();
         Assert.True(sprite.flipY);

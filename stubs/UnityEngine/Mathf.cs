@@ -31,6 +31,7 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0, 1);
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float LerpAngle(float a, float b, float t) => a + (Repeat(b - a + 180, 360) - 180) * Clamp01(t);
 
         public static float MoveTowards(float current, float target, float maxDelta)
         {
